@@ -8,7 +8,7 @@ using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.Core.Audio;
 
 using MelnoVia.Core;
-using MelnoVia.Core.Mathematics;
+using static MelnoVia.Core.Mathematics;
 
 
 namespace MelnoVia{

@@ -7,7 +7,7 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.Core.Audio;
 
 using MelnoVia.Core;
-using MelnoVia.Core.Mathematics;
+using static MelnoVia.Core.Mathematics;
 
 namespace MelnoVia
 {

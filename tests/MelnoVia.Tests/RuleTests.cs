@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.IO;
+using MelnoVia.Core;
+using Sce.PlayStation.Core;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MelnoVia.Tests
+{
+	public class SaveDataTests
+	{
+		[Fact]
+		public void New_Readdata_without_a_file_gives_every_stage_and_rank_with_score_zero()
+		{
+			using (new Documents_backup())
+			{
+				Game_Utility.SAVE_DATA[] data = Game_Utility.New_Readdata();
+
+				Assert.Equal(25, data.Length);
+				Assert.Equal(new Game_Utility.SAVE_DATA(2, 3, 0), data[12]);
+				Assert.All(data, record => Assert.Equal(0u, record.m_score));
+			}
+		}
+
+		[Fact]
+		public void New_Writedata_then_New_Readdata_keeps_all_25_records()
+		{
+			using (new Documents_backup())
+			{
+				Game_Utility.SAVE_DATA[] written = new Game_Utility.SAVE_DATA[25];
+				for (int i = 0; i < 25; i++)
+				{
+					written[i] = new Game_Utility.SAVE_DATA((byte)(i / 5), (byte)(i % 5 + 1), (uint)(1000003 * i));
+				}
+
+				Game_Utility.New_Writedata(written);
+
+				Assert.Equal(150, new FileInfo(Documents_backup.New_save).Length);
+				Assert.Equal(written, Game_Utility.New_Readdata());
+			}
+		}
+	}
+
+	public class MapFileTests
+	{
+		[Fact]
+		public void ReadblastninjaMapfile_reads_width_height_and_cells_in_row_order()
+		{
+			string path = Path.GetTempFileName();
+			File.WriteAllText(path, "[3][2]\n0,1,12\n3,4,0\n");
+			try
+			{
+				Game_Utility.MAP_DATA map = Game_Utility.ReadblastninjaMapfile(path);
+
+				Assert.Equal(3, map.w);
+				Assert.Equal(2, map.h);
+				Assert.Equal(new ushort[] { 0, 1, 12, 3, 4, 0 }, map.mapdata);
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+	}
+
+	public class MathematicsTests
+	{
+		[Fact]
+		public void Arithmetical_averages_the_last_values_once_its_window_is_full()
+		{
+			Mathematics.Arithmetical average = new Mathematics.Arithmetical(3);
+			foreach (float value in new float[] { 1, 2, 3, 4, 5 }) average.SetNewvalue(value);
+
+			Assert.Equal(4.0f, average.GetAverage());
+		}
+
+		static Vector4 To_clip(Vector3 point)
+		{
+			Vector3 eye = new Vector3(5.0f, 10.0f, 60.0f);
+			Vector3 target = new Vector3(5.0f, 10.0f, 0.0f);
+			Vector3 up = new Vector3(0.0f, 1.0f, 0.0f);
+			Matrix4 view_proj = Mathematics.ProjectionRH(32.0f, 960.0f / 544.0f, 0.1f, 10000.0f)
+				* Mathematics.LookAtRH(ref eye, ref target, ref up);
+			return view_proj * new Vector4(point, 1.0f);
+		}
+
+		[Fact]
+		public void LookAtRH_and_ProjectionRH_put_the_point_looked_at_in_the_middle_of_the_screen()
+		{
+			Vector4 centre = To_clip(new Vector3(5.0f, 10.0f, 0.0f));
+			Vector4 right_up = To_clip(new Vector3(6.0f, 11.0f, 0.0f));
+
+			Assert.True(centre.W > 0);
+			Assert.Equal(0.0f, centre.X / centre.W, 5);
+			Assert.Equal(0.0f, centre.Y / centre.W, 5);
+			Assert.InRange(centre.Z / centre.W, -1.0f, 1.0f);
+			Assert.True(right_up.X / right_up.W > 0 && right_up.Y / right_up.W > 0);
+		}
+	}
+
+	public class ActorTests
+	{
+		class Counting_actor : Actor
+		{
+			List<string> calls;
+			string name;
+
+			public Counting_actor(string name, List<string> calls) : base(name) { this.name = name; this.calls = calls; }
+			public override void Update() { calls.Add("update " + name); base.Update(); }
+			public override void Render() { calls.Add("render " + name); base.Render(); }
+			public override void Term() { calls.Add("term " + name); base.Term(); }
+		}
+
+		[Fact]
+		public void Update_reaches_Action_and_UpdateOnly_and_Render_only_Action()
+		{
+			List<string> calls = new List<string>();
+			Actor root = new Actor("root");
+			root.AddChild(new Counting_actor("action", calls));
+			root.AddChild(new Counting_actor("only", calls) { Status = Actor.ActorStatus.UpdateOnly });
+			root.AddChild(new Counting_actor("rest", calls) { Status = Actor.ActorStatus.Rest });
+
+			root.Update();
+			root.Render();
+
+			Assert.Equal(new[] { "update action", "update only", "render action" }, calls);
+		}
+
+		[Fact]
+		public void CheckStatus_terms_the_dead_and_drops_them_from_the_tree()
+		{
+			List<string> calls = new List<string>();
+			Actor root = new Actor("root");
+			root.AddChild(new Counting_actor("action", calls));
+			root.AddChild(new Counting_actor("only", calls) { Status = Actor.ActorStatus.Dead });
+
+			root.CheckStatus();
+
+			Assert.Equal(new[] { "term only" }, calls);
+			Assert.Null(root.GetActor("only"));
+			Assert.NotNull(root.GetActor("action"));
+
+			root.Status = Actor.ActorStatus.Dead;
+			root.CheckStatus();
+			Assert.Equal(new[] { "term only", "term action" }, calls);
+		}
+	}
+}
