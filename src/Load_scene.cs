@@ -91,9 +91,9 @@ namespace MelnoVia
 
             fade_func.Update();
       
-            // 24 is the load_param value treated as loading finished; only after it is reached is
-            // input accepted.
-            if (AppMain.load_param >= 24)
+            // INGAME_SCENE.Load raises load_param four times, the last at its end, so 4 is loading
+            // finished; only after it is reached is input accepted.
+            if (AppMain.load_param >= 4)
             {
                 worker.End();
 
@@ -123,7 +123,7 @@ namespace MelnoVia
 
             // The switch waits until the fade-out triggered by the button press has also
             // completed.
-            if (AppMain.load_param >= 24 && fade_func.doneflag()&&is_end)
+            if (AppMain.load_param >= 4 && fade_func.doneflag()&&is_end)
             {
                 AppMain.Scenemanager.Change_scene(SceneManager.SCENE_LIST.INGAME_SCENE, true); 
             }
