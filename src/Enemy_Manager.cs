@@ -231,6 +231,10 @@ namespace MelnoVia
 			{
 				return -1;
 			}
+			if (x.GetPos().X > y.GetPos().X)
+			{
+				return 1;
+			}
 			return 0;
 		}
 		

@@ -94,8 +94,9 @@ namespace MelnoVia
 					z = -1;
 			
 				}
+				else if(x.data_pos.Y < y.data_pos.Y) z = 1;
 			} else {
-				z = 0;
+				z = 1;
 			}
 
 			return z;
