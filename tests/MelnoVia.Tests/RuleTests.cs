@@ -147,3 +147,91 @@ namespace MelnoVia.Tests
 		}
 	}
 }
+
+namespace MelnoVia.Tests
+{
+	public class MotionTests
+	{
+		static int Updates_until_done(Fade_func fade)
+		{
+			int count = 0;
+			while (!fade.doneflag() && count < 100)
+			{
+				fade.Update();
+				count++;
+			}
+			return count;
+		}
+
+		[Fact]
+		public void Fade_func_reaches_done_fading_out_and_back_in()
+		{
+			Fade_func fade = new Fade_func("fade", true);
+
+			Assert.InRange(Updates_until_done(fade), 20, 22);
+			fade.Setflag(true);
+			Assert.True(fade.doneflag());
+			fade.Setflag(false);
+			Assert.False(fade.doneflag());
+			Assert.InRange(Updates_until_done(fade), 20, 22);
+		}
+
+		[Fact]
+		public void Camera_2D_comes_to_rest_on_its_destination()
+		{
+			Camera_2D camera = new Camera_2D("camera", new Vector2(0.0f, 0.0f));
+			camera.SetDestPos(new Vector2(960.0f, 0.0f));
+			for (int i = 0; i < 200 && camera.Status != Actor.ActorStatus.Rest; i++) camera.Update();
+
+			Assert.Equal(Actor.ActorStatus.Rest, camera.Status);
+			Assert.Equal(960.0f, camera.GetCamPos().X);
+			Assert.Equal(0.0f, camera.GetVec().Length());
+		}
+	}
+
+	public class OrderTests
+	{
+		static Game_Utility.MAP_DATA Map(int w, params (int x, int y, ushort code)[] cells)
+		{
+			Game_Utility.MAP_DATA map = new Game_Utility.MAP_DATA { w = (ushort)w, h = 30, mapdata = new ushort[w * 30] };
+			foreach ((int x, int y, ushort code) in cells) map.mapdata[y * w + x] = code;
+			return map;
+		}
+
+		[Fact]
+		public void Enemies_are_numbered_in_X_order_across_rows()
+		{
+			List<(int, int, ushort)> cells = new List<(int, int, ushort)>();
+			for (int x = 0; x < 47; x++) cells.Add((x * 2 + x % 2, x % 2 == 0 ? 12 : 8, (ushort)(2 + x % 2)));
+			Game_Utility.MAP_DATA map = Map(100, cells.ToArray());
+
+			List<Enemy> enemies = new Enemy_Manager("enemies", ref map, 0).GetEnemyList();
+
+			Assert.Equal(47, enemies.Count);
+			for (int i = 0; i < enemies.Count; i++)
+			{
+				Assert.Equal(i, enemies[i].num);
+				if (i > 0) Assert.True(enemies[i - 1].GetPos().X < enemies[i].GetPos().X);
+			}
+		}
+
+		[Fact]
+		public void Map_blocks_run_in_X_order_and_down_each_column()
+		{
+			List<(int, int, ushort)> cells = new List<(int, int, ushort)>();
+			for (int y = 15; y < 18; y++)
+				for (int x = 0; x < 40; x++) cells.Add((x, y, (ushort)1));
+			Game_Utility.MAP_DATA map = Map(40, cells.ToArray());
+			Vector3 camera_pos = new Vector3(-2.0f, 10.0f, 60.0f);
+			Camera_3D camera = new Camera_3D("camera", ref camera_pos);
+
+			List<Vector3> blocks = new MAP("map", ref map, 0, ref camera).Get_Maplist();
+
+			Assert.Equal(120, blocks.Count);
+			for (int i = 0; i < blocks.Count; i++)
+			{
+				Assert.Equal(new Vector3(i / 3, -(i % 3), 0), blocks[i]);
+			}
+		}
+	}
+}
