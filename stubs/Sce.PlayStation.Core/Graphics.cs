@@ -6,7 +6,7 @@ using Sce.PlayStation.Core.Imaging;
 
 namespace Sce.PlayStation.Core.Graphics
 {
-	public enum PixelFormat { None, Rgba, Depth16 }
+	public enum PixelFormat { Rgba, Depth16 }
 	public enum MultiSampleMode { None }
 	public enum BlendFuncMode { Add }
 	public enum BlendFuncFactor { SrcAlpha, OneMinusSrcAlpha }
@@ -18,10 +18,10 @@ namespace Sce.PlayStation.Core.Graphics
 	{
 		public ImageRect Rectangle { get; private set; }
 
-		public FrameBuffer(int width, int height) { Rectangle = new ImageRect(0, 0, width, height); }
+		public FrameBuffer(int width, int height) { Rectangle = new ImageRect(width, height); }
 	}
 
-	public class GraphicsContext : IDisposable
+	public class GraphicsContext
 	{
 		public FrameBuffer Screen { get; private set; }
 
@@ -39,7 +39,6 @@ namespace Sce.PlayStation.Core.Graphics
 		public void SetTexture(int index, Texture2D texture) { }
 		public void DrawArrays(DrawMode mode, int first, int count) { }
 		public void SwapBuffers() { }
-		public void Dispose() { }
 	}
 
 	public class Texture2D : IDisposable
@@ -73,7 +72,7 @@ namespace Sce.PlayStation.Core.Graphics
 	/// <summary>
 	/// Keeps its path; there is no GPU to compile for.
 	/// </summary>
-	public class ShaderProgram : IDisposable
+	public class ShaderProgram
 	{
 		public string FileName { get; private set; }
 
@@ -81,7 +80,6 @@ namespace Sce.PlayStation.Core.Graphics
 
 		public void SetUniformBinding(int index, string name) { }
 		public void SetUniformValue(int index, ref Matrix4 value) { }
-		public void Dispose() { }
 	}
 
 	public class VertexBuffer : IDisposable

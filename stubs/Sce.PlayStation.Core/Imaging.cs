@@ -3,11 +3,9 @@ namespace Sce.PlayStation.Core.Imaging
 {
 	public struct ImageRect
 	{
-		public int X;
-		public int Y;
 		public int Width;
 		public int Height;
 
-		public ImageRect(int x, int y, int width, int height) { X = x; Y = y; Width = width; Height = height; }
+		public ImageRect(int width, int height) { Width = width; Height = height; }
 	}
 }

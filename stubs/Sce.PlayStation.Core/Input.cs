@@ -11,14 +11,13 @@ namespace Sce.PlayStation.Core.Input
 		Up = 1 << 1,
 		Right = 1 << 2,
 		Down = 1 << 3,
-		Square = 1 << 4,
-		Cross = 1 << 5,
-		Triangle = 1 << 6,
-		Circle = 1 << 7,
-		L = 1 << 8,
-		R = 1 << 9,
-		Start = 1 << 10,
-		Select = 1 << 11,
+		Cross = 1 << 4,
+		Triangle = 1 << 5,
+		Circle = 1 << 6,
+		L = 1 << 7,
+		R = 1 << 8,
+		Start = 1 << 9,
+		Select = 1 << 10,
 	}
 
 	public struct GamePadData
@@ -32,7 +31,7 @@ namespace Sce.PlayStation.Core.Input
 		private static GamePadButtons previous;
 
 		/// <summary>
-		/// True once standard input has ended; from then on no button is held.
+		/// True when the last read found standard input ended; no button is held then.
 		/// </summary>
 		public static bool InputEnded { get; private set; }
 

@@ -111,6 +111,8 @@ namespace MelnoVia.Tests
 				Game.Frames(1);
 
 				Assert.Equal(2, Game.Ninja.Game_stats);
+				Assert.True(Game.Ninja.counter.Get_Score() > 0);
+				Assert.Equal((uint)Game.Ninja.counter.Get_Score(), Game.Field<uint>(Game.Ingame.GetActor("Score"), "next_number"));
 				uint score = Game.Field<uint>(Game.Ingame.GetActor("E_Score"), "next_number");
 				Assert.True(score > 850003);
 				Assert.Equal(new uint[] { score, 0, 0, 0, 0 }, Scores(0));
