@@ -23,17 +23,11 @@ namespace MelnoVia.Tests
 		}
 
 		/// <summary>
-		/// Runs empty frames, at most limit, until done holds; returns the frames run.
+		/// Runs empty frames, at most limit, until done holds.
 		/// </summary>
-		public static int Frames_until(Func<bool> done, int limit)
+		public static void Frames_until(Func<bool> done, int limit)
 		{
-			int count = 0;
-			while (!done() && count < limit)
-			{
-				Frames(1);
-				count++;
-			}
-			return count;
+			for (int count = 0; !done() && count < limit; count++) Frames(1);
 		}
 
 		/// <summary>
@@ -75,6 +69,11 @@ namespace MelnoVia.Tests
 			get { return Field<Actor>(Scene_of<INGAME_SCENE>(SceneManager.SCENE_LIST.INGAME_SCENE), "Ingame_act"); }
 		}
 
+		public static Title Title
+		{
+			get { return (Title)Scene_of<start_scene>(SceneManager.SCENE_LIST.START_SCENE).Title_Root.GetActor("select_title"); }
+		}
+
 		public static Ninja Ninja
 		{
 			get { return (Ninja)Ingame.GetActor("Ninja"); }
@@ -94,19 +93,13 @@ namespace MelnoVia.Tests
 				Frames(1, "Down");
 				Frames(1);
 			}
-			Frames_until(() => Title_camera_resting(), 200);
+			Frames_until(() => Title.cam_act.Status == Actor.ActorStatus.Rest, 200);
 			Frames(1, "Circle");
 			Frames_until(() => Scene == SceneManager.SCENE_LIST.LOAD_SCENE, 200);
 			Wait_loaded();
 			Frames(30);
 			Frames(1, "Circle");
 			Frames_until(() => Scene == SceneManager.SCENE_LIST.INGAME_SCENE, 200);
-		}
-
-		static bool Title_camera_resting()
-		{
-			start_scene title = Scene_of<start_scene>(SceneManager.SCENE_LIST.START_SCENE);
-			return ((Title)title.Title_Root.GetActor("select_title")).cam_act.Status == Actor.ActorStatus.Rest;
 		}
 	}
 }

@@ -9,12 +9,6 @@ namespace MelnoVia.Tests
 	/// </summary>
 	public class JobTests
 	{
-		static Title Title()
-		{
-			start_scene scene = Game.Scene_of<start_scene>(SceneManager.SCENE_LIST.START_SCENE);
-			return (Title)scene.Title_Root.GetActor("select_title");
-		}
-
 		static uint[] Scores(int stage)
 		{
 			Game_Utility.SAVE_DATA[] data = Game_Utility.New_Readdata();
@@ -51,12 +45,12 @@ namespace MelnoVia.Tests
 			Assert.True(Game.Field<Sce.PlayStation.Core.Audio.BgmPlayer>(scene, "bgmplayer").Loop);
 
 			Game.Frames(2);
-			Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Title().title_stats);
+			Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Game.Title.title_stats);
 			Game.Frames(1, "Start");
-			Game.Frames_until(() => Title().cam_act.Status == Actor.ActorStatus.Rest, 200);
+			Game.Frames_until(() => Game.Title.cam_act.Status == Actor.ActorStatus.Rest, 200);
 
-			Assert.Equal(MelnoVia.Title.TITLE_STATS.SELECT_, Title().title_stats);
-			Assert.Equal(960.0f, Title().cam_act.GetCamPos().X);
+			Assert.Equal(MelnoVia.Title.TITLE_STATS.SELECT_, Game.Title.title_stats);
+			Assert.Equal(960.0f, Game.Title.cam_act.GetCamPos().X);
 		}
 
 		[Fact]
@@ -65,18 +59,18 @@ namespace MelnoVia.Tests
 			AppMain.Initialize();
 			Game.Frames(1, "Circle");
 			Game.Frames(1, "Up");
-			Assert.Equal(4, Game.Field<int>(Title(), "selected_num"));
+			Assert.Equal(4, Game.Field<int>(Game.Title, "selected_num"));
 			Game.Frames(1, "Down");
 			Game.Frames(1);
 			Game.Frames(1, "Down");
 			Game.Frames(1);
-			Actor menu = Game.Field<Actor>(Title(), "title_screen");
-			Assert.Equal(1, Game.Field<int>(Title(), "selected_num"));
+			Actor menu = Game.Field<Actor>(Game.Title, "title_screen");
+			Assert.Equal(1, Game.Field<int>(Game.Title, "selected_num"));
 			Assert.Equal(Actor.ActorStatus.Action, menu.GetActor("boss2_1").Status);
 			Assert.Equal(Actor.ActorStatus.UpdateOnly, menu.GetActor("boss1").Status);
 
 			Game.Frames(1, "Cross");
-			Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Title().title_stats);
+			Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Game.Title.title_stats);
 			Game.Frames(1, "Circle");
 			Game.Frames(1);
 			Game.Frames(1, "Circle");
@@ -155,7 +149,7 @@ namespace MelnoVia.Tests
 				Run_until_miss();
 				Game.Frames(1, "L");
 				Game.Frames_until(() => Game.Scene == SceneManager.SCENE_LIST.START_SCENE, 100);
-				Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Title().title_stats);
+				Assert.Equal(MelnoVia.Title.TITLE_STATS.TOP_, Game.Title.title_stats);
 			}
 		}
 
