@@ -114,6 +114,32 @@ namespace MelnoVia.Tests
 		}
 
 		[Fact]
+		public void The_third_stage_ends_in_a_miss_in_its_pit_unless_the_pit_is_jumped()
+		{
+			using (new Documents_backup())
+			{
+				AppMain.Initialize();
+				Game.Play_stage(2);
+				Game.Frames_until(() => Game.Ninja.Game_stats != 0, 400);
+				Game.Frames(1);
+
+				Result result = (Result)Game.Ingame.GetActor("Result_menu");
+				Assert.Equal(1, Game.Ninja.Game_stats);
+				Assert.Equal(1, Game.Field<int>(result, "game_stats"));
+				Assert.True(Game.Field<bool[]>(result, "is_draw")[5]);
+				Assert.Equal(new uint[5], Scores(2));
+
+				Game.Frames(1, "R");
+				Game.Frames_until(() => Game.Ninja.Game_stats == 0, 100);
+				Game.Frames_until(() => Game.Ninja.GetPos().X > 57.0f, 400);
+				Game.Frames(1, "Circle");
+				Game.Frames_until(() => Game.Ninja.GetPos().X > 75.0f, 200);
+				Assert.True(Game.Ninja.GetPos().X > 75.0f);
+				Assert.Equal(0, Game.Ninja.Game_stats);
+			}
+		}
+
+		[Fact]
 		public void Run_mode_ends_in_a_miss_with_its_time_distance_and_score()
 		{
 			using (new Documents_backup())
