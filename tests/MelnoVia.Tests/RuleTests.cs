@@ -146,10 +146,7 @@ namespace MelnoVia.Tests
 			Assert.Equal(new[] { "term only", "term action" }, calls);
 		}
 	}
-}
 
-namespace MelnoVia.Tests
-{
 	public class MotionTests
 	{
 		static int Updates_until_done(Fade_func fade)
