@@ -66,8 +66,8 @@ namespace MelnoVia
         }
 
         /// <summary>
-        /// Reads the old format as exactly four uints. If the file is missing, all four come back
-        /// as 0; a shorter file makes ReadUInt32 throw.
+        /// Reads the old format as up to four uints. If the file is missing, all four come back
+        /// as 0; a shorter file gives only the uints it holds, and the rest stay 0.
         /// </summary>
         public static uint[] Readdata()
         {
@@ -83,7 +83,7 @@ namespace MelnoVia
                FileStream Readfs = new FileStream("/Documents/stage_data.dat", FileMode.Open, FileAccess.Read);
                BinaryReader br = new BinaryReader(Readfs);
 
-               for (int i = 0; i < data.Length; i++)
+               for (int i = 0; i < data.Length && Readfs.Length - Readfs.Position >= 4; i++)
                {
                    data[i] = br.ReadUInt32();
                }
@@ -159,8 +159,8 @@ namespace MelnoVia
                 }
 
                 // Each old uint becomes the rank-1 score of stage i (index i*5). Only stages 0 to
-                // 3 carry over; stage 4 keeps its defaults.
-                for (int i = 0; i < old_dat.Length; i++)
+                // 3 carry over; stage 4, and any stage a short file lacks, keeps its defaults.
+                for (int i = 0; i < old_dat.Length && Readfs.Length - Readfs.Position >= 4; i++)
                 {
                     old_dat[i] = br.ReadUInt32();
 
@@ -229,7 +229,7 @@ namespace MelnoVia
         {
             MAP_DATA map = new MAP_DATA();
 
-            FileStream fs = new FileStream(name, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(name, FileMode.Open, FileAccess.Read);
             byte[] bytes = new byte[1];
             bool w_h_flag = false;
 
@@ -341,13 +341,13 @@ namespace MelnoVia
                             width_height_dat[k] = '\0';
                         }
 
-                        // Stops after exactly w*h cells. The outer loop then keeps reading bytes
-                        // until end of file.
+                        // Stops after exactly w*h cells, and the file is read no further.
                         if (j == map.w * map.h)
                         {
                             break;
                         }
                     }
+                    break;
                 }
             }
 
