@@ -444,7 +444,7 @@ namespace MelnoVia
 			if(rect_drawflag)
 			{
 				// The ring fades in while waiting and fades out after detonation; reaching zero
-				// ends the bomb.
+				// ends the bomb once the flash has ended too.
 				if(!(status == BOMB_STATUS.BOMB || status == BOMB_STATUS.END))
 				{
 					rect_alpha += (1.0f - rect_alpha) * 0.08f;
@@ -457,7 +457,7 @@ namespace MelnoVia
 				if(status == BOMB_STATUS.BOMB || status == BOMB_STATUS.END)
 				{
 					rect_alpha += (0.0f - rect_alpha) * 0.08f;
-					if((rect_alpha - 0.0f) < 0.02f)
+					if((rect_alpha - 0.0f) < 0.02f && effect_board[0].status == Effect_set.STATUS.NONE)
 					{
 						rect_alpha = 0.0f;
 						rect_drawflag = false;
