@@ -6,8 +6,7 @@ using Sce.PlayStation.Core;
 namespace MelnoVia.Core
 {
 	/// <summary>
-	/// Static matrix helpers. Translate and Frustum put the offset terms in M41..M43, while Ortho
-	/// puts them in M14..M34.
+	/// Static matrix helpers. Translate, Frustum and Ortho put the offset terms in M41..M43.
 	/// </summary>
 	public class Mathematics
 	{
@@ -102,7 +101,7 @@ namespace MelnoVia.Core
 			Matrix4 mtx = new Matrix4();
 			mtx.M11 = A;	mtx.M12 = 0;	mtx.M13 = 0;	mtx.M14 = 0;
 			mtx.M21 = 0;	mtx.M22 = B;	mtx.M23 = 0;	mtx.M24 = 0;
-			// The -1 and AA sit in M34 and M43, the transposed layout of the one Ortho uses.
+			// The -1 and AA sit in M34 and M43.
 			mtx.M31 = C;	mtx.M32 = D;	mtx.M33 = BB;	mtx.M34 = -1;
 			mtx.M41 = 0;	mtx.M42 = 0;	mtx.M43 = AA;	mtx.M44 = 0;
 
@@ -124,7 +123,7 @@ namespace MelnoVia.Core
 		                            float bottom, float top,
 		                            float _near, float _far)
 		{
-			// Ortho places D, E and F in column 4 (M14..M34), unlike Frustum and Translate.
+			// Ortho places -D, -E and -F in M41..M43, as Frustum and Translate place theirs.
 			float A = 2.0f / (right-left);
 			float B = 2.0f / (top-bottom);
 			float C = -2.0f / (_far - _near);
@@ -132,10 +131,10 @@ namespace MelnoVia.Core
 			float E = (top + bottom) / (top - bottom);
 			float F = (_far + _near) / (_far - _near);
 			Matrix4 mtx = new Matrix4();
-			mtx.M11 = A;	mtx.M12 = 0;	mtx.M13 = 0;	mtx.M14 = D;
-			mtx.M21 = 0;	mtx.M22 = B;	mtx.M23 = 0;	mtx.M24 = E;
-			mtx.M31 = 0;	mtx.M32 = 0;	mtx.M33 = C;	mtx.M34 = F;
-			mtx.M41 = 0;	mtx.M42 = 0;	mtx.M43 = 0;	mtx.M44 = 1;
+			mtx.M11 = A;	mtx.M12 = 0;	mtx.M13 = 0;	mtx.M14 = 0;
+			mtx.M21 = 0;	mtx.M22 = B;	mtx.M23 = 0;	mtx.M24 = 0;
+			mtx.M31 = 0;	mtx.M32 = 0;	mtx.M33 = C;	mtx.M34 = 0;
+			mtx.M41 = -D;	mtx.M42 = -E;	mtx.M43 = -F;	mtx.M44 = 1;
 			return mtx;
 		}
 
@@ -225,8 +224,8 @@ namespace MelnoVia.Core
 			/// </summary>
 			int Value_cnt;
 			/// <summary>
-			/// Next slot to overwrite. It starts at 0 even when initial values are given, so
-			/// element 0 is replaced first.
+			/// Next slot to overwrite. With initial values it starts after them, so it comes back
+			/// to element 0, the oldest, once the list is full.
 			/// </summary>
 			int iterator;
 
@@ -246,6 +245,7 @@ namespace MelnoVia.Core
 					{
 						Value_list.Add(value_list[a]);
 					}
+					iterator = list_cnt % value_cnt;
 				}
 			}
 
