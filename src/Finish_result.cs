@@ -86,9 +86,8 @@ namespace MelnoVia
 		//破棄
 		public override void Term()
 		{
-			// The background and black textures are not disposed here. The slide texture is
-			// skipped because it belongs to AppMain.
-			for(TEX_LIST i=TEX_LIST.FINISH_TEX;(int)i < (int)TEX_LIST.MAX_TEX ; i++)
+			// The slide texture is skipped because it belongs to AppMain.
+			for(TEX_LIST i=TEX_LIST.BG_TEX;(int)i < (int)TEX_LIST.MAX_TEX ; i++)
 			{
 				if( i != TEX_LIST.SLIDE_TEX){
 					if( this.Result_tex[(int)i] != null ){
@@ -103,6 +102,10 @@ namespace MelnoVia
 				{
 					Result_spri[ i ].term();
 				}
+			}
+			for( int i= 0 ; i< 3 ;i++ )
+			{
+				Dot_spri[ i ].term();
 			}
 			Result_act.Status = ActorStatus.Dead;
 			Result_act.Term();

@@ -109,9 +109,13 @@ namespace MelnoVia
 
 		private bool CheckDeadmapfiled (Mapboard val)
 		{
-			// Checks only the last point, so a chunk is dropped once its last point is 20 or more
-			// units behind the camera.
-			return val.GetPoint (val.GetMapcnt () - 1).X <= cam_data.GetCamPos ().X - 20;
+			// Checks only the last point, so a chunk is dropped, and its buffer released, once its
+			// last point is 20 or more units behind the camera.
+			bool deadflag = val.GetPoint (val.GetMapcnt () - 1).X <= cam_data.GetCamPos ().X - 20;
+			if (deadflag) {
+				val.term ();
+			}
+			return deadflag;
 		}
 	
 		public void Create_Map ()

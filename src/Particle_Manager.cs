@@ -32,8 +32,7 @@ namespace MelnoVia
         
         public override void Term() 
         {
-            // Only particles still in the list are released; ones already removed in Update never
-            // have term called.
+            // Particles still in the list are released here; Update releases each one it removes.
             foreach (Particle obj in Particle_list)
             {
                 obj.term();
@@ -78,7 +77,12 @@ namespace MelnoVia
         }
         private static bool CheckDeadParticle(Particle particle)
         {
-            return particle.is_live == false;
+            bool deadflag = particle.is_live == false;
+            if (deadflag)
+            {
+                particle.term();
+            }
+            return deadflag;
         }
 
         public override void Render()

@@ -431,11 +431,10 @@ namespace MelnoVia
 
         public override void Term()
         {
-            // Disposes the first eight textures except index 3; the cursor texture at index 8 is
-            // not disposed here.
-            for (int i = 0; i < BGMAX - 1; ++i)
+            // Disposes all nine menu textures, the cursor's at index 8 too.
+            for (int i = 0; i < BGMAX; ++i)
             {
-                if (i != 3) this.menu_tex[i].Dispose();
+                this.menu_tex[i].Dispose();
             }
             for (int i = 0; i < IGMAX; ++i)
             {
