@@ -42,8 +42,8 @@ namespace MelnoVia
                 this.start_x = anm_posx;
                 this.start_y = anm_posy;
 
-                this.anm_pos_x = 0;
-                this.anm_pos_y = 0;
+                this.anm_pos_x = anm_posx;
+                this.anm_pos_y = anm_posy;
 
                 this.image_w = img_w;
                 this.image_h = img_h;

@@ -113,7 +113,7 @@ namespace MelnoVia
 					}
 					else if (map_data.mapdata [y * map_data.w + x] == 3) 
 					{
-						Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (anmspeed, 4, 2, 0, 2, x % 4, y % 2, 64, 64);
+						Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (anmspeed, 4, 2, 0, 2, x % 4, 2 + y % 2, 64, 64);
 						Enemy enemy = new Enemy (zako_tex, new Vector2 (zako_size, zako_size), ref param, 3);
 						Vector3 pos = new Vector3 (x, 30 - y - 15 - minus_y, 0.0f);
 						enemy.SetPos (ref pos);
@@ -139,7 +139,7 @@ namespace MelnoVia
 						// 前
 						if(map_data.mapdata [y * map_data.w + x] == 4) 
 						{
-							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 3, 0, 0, 150, 165);
+							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 3, 0, 3, 150, 165);
 							Enemy enemy = new Enemy (boss_tex, new Vector2 (4.6499996f, 5.115f), ref param, 4);
 							// Stage-2 boss parts are lowered by 0.32 instead of minus_y.
 							Vector3 pos = new Vector3 (x, 30 - y - 15 - 0.32f, 0.0f);
@@ -158,7 +158,7 @@ namespace MelnoVia
 						// 内
 						else if(map_data.mapdata [y * map_data.w + x] == 7) 
 						{
-							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 1, x % 4, 0, 150, 165);
+							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 1, x % 4, 1, 150, 165);
 							Enemy enemy = new Enemy (boss_tex, new Vector2 (4.6499996f, 5.115f), ref param, 7);
 
 							Vector3 pos = new Vector3 (x, 30 - y - 15 - 0.32f, 0.0f);
@@ -168,7 +168,7 @@ namespace MelnoVia
 						// 外
 						else if(map_data.mapdata [y * map_data.w + x] == 8) 
 						{
-							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 2, x%4, 0, 150, 165);
+							Enemy.ANM_PRAM param = new Enemy.ANM_PRAM (0.19f, 4, 1, 0, 2, x%4, 2, 150, 165);
 							Enemy enemy = new Enemy (boss_tex, new Vector2 (4.6499996f, 5.115f), ref param, 8);
 							Vector3 pos = new Vector3 (x, 30 - y - 15 - 0.32f, 0.0f);
 							enemy.SetPos (ref pos);

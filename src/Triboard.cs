@@ -241,7 +241,7 @@ namespace MelnoVia
 				vertices[4] = y_top;
 				vertices[5] = 0f;
 				vertices[6] = x_right;
-				vertices[7] = -y_top;
+				vertices[7] = -y_bottom;
 				vertices[8] = 0f;
 			}
 		}

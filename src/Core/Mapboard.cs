@@ -162,10 +162,10 @@ namespace MelnoVia.Core
 				texcoords[i*8+3] =	(float)(cs_y)/(float)texture.Height;
 				
 				texcoords[8*i+4] = (float)(cs_x+w)/(float)texture.Width;
-				texcoords[8*i+5] = (float)(cs_y)/(float)texture.Height;
+				texcoords[8*i+5] = (float)(cs_y+h)/(float)texture.Height;
 				
 				texcoords[8*i+6] = (float)(cs_x+w)/(float)texture.Width;
-				texcoords[8*i+7] = (float)(cs_y+h)/(float)texture.Height;
+				texcoords[8*i+7] = (float)(cs_y)/(float)texture.Height;
 			}
 			
 		}
