@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using MelnoVia.Core;
 using Sce.PlayStation.Core;
+using Sce.PlayStation.Core.Audio;
+using Sce.PlayStation.Core.Graphics;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +42,20 @@ namespace MelnoVia.Tests
 				Assert.Equal(written, Game_Utility.New_Readdata());
 			}
 		}
+
+		[Fact]
+		public void New_Readdata_moves_a_short_old_save_with_the_scores_it_holds()
+		{
+			using (new Documents_backup())
+			{
+				File.WriteAllBytes(Documents_backup.Old_save, new byte[] { 100, 0, 0, 0, 200, 0, 0, 0, 44, 1, 0, 0 });
+
+				Game_Utility.SAVE_DATA[] data = Game_Utility.New_Readdata();
+
+				Assert.False(File.Exists(Documents_backup.Old_save));
+				Assert.Equal(new uint[] { 100, 200, 300, 0 }, new[] { data[0].m_score, data[5].m_score, data[10].m_score, data[15].m_score });
+			}
+		}
 	}
 
 	public class MapFileTests
@@ -56,6 +72,9 @@ namespace MelnoVia.Tests
 				Assert.Equal(3, map.w);
 				Assert.Equal(2, map.h);
 				Assert.Equal(new ushort[] { 0, 1, 12, 3, 4, 0 }, map.mapdata);
+
+				File.WriteAllText(path, "[3][2]\n0,1,12\n3,4,0\n\n5,6,7\n");
+				Assert.Equal(new ushort[] { 0, 1, 12, 3, 4, 0 }, Game_Utility.ReadblastninjaMapfile(path).mapdata);
 			}
 			finally
 			{
@@ -73,6 +92,21 @@ namespace MelnoVia.Tests
 			foreach (float value in new float[] { 1, 2, 3, 4, 5 }) average.SetNewvalue(value);
 
 			Assert.Equal(4.0f, average.GetAverage());
+
+			average = new Mathematics.Arithmetical(3, new float[] { 1 });
+			foreach (float value in new float[] { 2, 3, 4 }) average.SetNewvalue(value);
+			Assert.Equal(3.0f, average.GetAverage());
+		}
+
+		[Fact]
+		public void Ortho_maps_its_range_onto_minus_one_to_one()
+		{
+			Matrix4 ortho = Mathematics.Ortho(0.0f, 960.0f, 0.0f, 544.0f, 1.0f, 11.0f);
+
+			Vector4 low = ortho * new Vector4(0.0f, 0.0f, -1.0f, 1.0f);
+			Vector4 high = ortho * new Vector4(960.0f, 544.0f, -11.0f, 1.0f);
+			float[] ends = { low.X, low.Y, low.Z, -high.X, -high.Y, -high.Z };
+			Assert.All(ends, end => Assert.Equal(-1.0f, end, 5));
 		}
 
 		static Vector4 To_clip(Vector3 point)
@@ -188,7 +222,7 @@ namespace MelnoVia.Tests
 
 	public class OrderTests
 	{
-		static Game_Utility.MAP_DATA Map(int w, params (int x, int y, ushort code)[] cells)
+		internal static Game_Utility.MAP_DATA Map(int w, params (int x, int y, ushort code)[] cells)
 		{
 			Game_Utility.MAP_DATA map = new Game_Utility.MAP_DATA { w = (ushort)w, h = 30, mapdata = new ushort[w * 30] };
 			foreach ((int x, int y, ushort code) in cells) map.mapdata[y * w + x] = code;
@@ -229,6 +263,35 @@ namespace MelnoVia.Tests
 			{
 				Assert.Equal(new Vector3(i / 3, -(i % 3), 0), blocks[i]);
 			}
+		}
+	}
+
+	public class MissileTests
+	{
+		[Fact]
+		public void A_bomb_that_goes_off_ends_only_after_its_flash_and_release_sound()
+		{
+			Game_Utility.MAP_DATA map = OrderTests.Map(20, (5, 15, (ushort)1));
+			Vector3 camera_pos = new Vector3(-2.0f, 10.0f, 60.0f);
+			Camera_3D camera = new Camera_3D("camera", ref camera_pos);
+			MAP map_act = new MAP("map", ref map, 0, ref camera);
+			Texture2D tex = new Texture2D("/Application/images/ingame/missile_object.png", false);
+			Sound sound = new Sound("/Application/sounds/SE/hit-004.wav");
+			Bomb bomb = new Bomb(tex, tex, tex, sound, sound, sound);
+			Vector3 pos = new Vector3(5.0f, 3.0f, 0.0f);
+			Vector3 vec = new Vector3(0.0f, 0.0f, 0.0f);
+			bomb.Born_Bomb(ref pos, ref vec, 3.4f, ref map_act, 3.4f, 50);
+
+			bool went_off = false;
+			for (int i = 0; i < 400 && bomb.Get_Stats() != Missile.Stats.NONE; i++)
+			{
+				bomb.Update();
+				went_off |= bomb.Get_Bombstatus() == Bomb.BOMB_STATUS.BOMB;
+			}
+
+			Assert.True(went_off);
+			Assert.Equal(Missile.Stats.NONE, bomb.Get_Stats());
+			Assert.True(Game.Field<bool>(bomb, "sliced_se_trg"));
 		}
 	}
 }
