@@ -29,9 +29,9 @@ namespace MelnoVia
         private Vector3 m_CollPoint;
         private Vector3 m_Stuckpoint;
         private MAP map_act;
-        private float Trum_rotate;
+        private float Thrum_rotate;
         private SoundPlayer Stuck_se_player;
-        private bool stuct_trg;
+        private bool stuck_trg;
 
         #region 解放関起動
         public override void term()
@@ -87,12 +87,12 @@ namespace MelnoVia
 
             map_act = act;
 
-            Trum_rotate = 0.0f;
+            Thrum_rotate = 0.0f;
 
-            stuct_trg = false;
+            stuck_trg = false;
         }
 
-        public Vector3 Get_CollgePoint()
+        public Vector3 Get_CollPoint()
         {
             return m_CollPoint;
         }
@@ -106,7 +106,7 @@ namespace MelnoVia
         }
         public void Set_ThrumRotatedeg(float val)
         { 
-            Trum_rotate = val;
+            Thrum_rotate = val;
         }
 
         public override void Update()
@@ -173,22 +173,22 @@ namespace MelnoVia
                 Vector3 aa = new Vector3(0.0f, 0.0f, 1.0f);
 
                 // Bounce states add rotation every frame without a reset, so the arrow keeps
-                // spinning by Trum_rotate degrees per frame.
+                // spinning by Thrum_rotate degrees per frame.
                 if (Arrow_status == ARROW_STATUS.THRUM_DOWN)
                 {
-                    miss_bill.Rotate(-Trum_rotate, ref aa);
+                    miss_bill.Rotate(-Thrum_rotate, ref aa);
 
                 }
                 else if (Arrow_status == ARROW_STATUS.THRUM_UP)
                 {
-                    miss_bill.Rotate(Trum_rotate, ref aa);
+                    miss_bill.Rotate(Thrum_rotate, ref aa);
                 }
 
-                // stuct_trg makes the bounce sound play once per flight.
-                if (!stuct_trg)
+                // stuck_trg makes the bounce sound play once per flight.
+                if (!stuck_trg)
                 {
                     se_player.Play();
-                    stuct_trg = true;
+                    stuck_trg = true;
                 }
 
                 m_Vec.Y -= 0.023f;
@@ -197,10 +197,10 @@ namespace MelnoVia
             }
             else if (Arrow_status == ARROW_STATUS.STUCK_IN)
             {
-                if (Stuck_se_player.Status == SoundStatus.Stopped && stuct_trg == false)
+                if (Stuck_se_player.Status == SoundStatus.Stopped && stuck_trg == false)
                 {
                     Stuck_se_player.Play();
-                    stuct_trg = true;
+                    stuck_trg = true;
                 }
             }
 

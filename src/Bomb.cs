@@ -64,7 +64,7 @@ namespace MelnoVia
 		private Vector3 back_point;
 
 		private float Scale;
-		private Vector3 College_point; // 衝突点
+		private Vector3 Coll_point; // 衝突点
 
 		// BOX側で保持する値
 		private Effect_set[] effect_board = new Effect_set[BOMBEFFECT_CNT]; //　爆発エフェクトの構造体
@@ -143,7 +143,7 @@ namespace MelnoVia
 		public Bomb(Texture2D tex, 
 			Texture2D smoke,
 			Texture2D fuse_effect_tex, 
-			Sound bounse_se, Sound bomb_se, Sound sliced_se):base(tex, Missile_Manager.TYPE.BOMB, bounse_se) 
+			Sound bounce_se, Sound bomb_se, Sound sliced_se):base(tex, Missile_Manager.TYPE.BOMB, bounce_se) 
 		{
 			ring_bill = new Ringboard (AppMain.graphics);
 			status = BOMB_STATUS.NONE;
@@ -170,7 +170,7 @@ namespace MelnoVia
 			status = val;
 		}
 
-		public Vector3 Get_DownCollgepoint()
+		public Vector3 Get_DownCollpoint()
 		{
 			return down_point;
 		}
@@ -185,9 +185,9 @@ namespace MelnoVia
 			return status;
 		}
 
-		public Vector3 Get_CollegePoint()
+		public Vector3 Get_CollPoint()
 		{
-			return College_point;
+			return Coll_point;
 		}
 
 		public float Get_Bombsize()
@@ -208,7 +208,7 @@ namespace MelnoVia
 			m_Pos = pos;
 			m_Vec = vec;
 			// Kept 0.1 below the center, and recomputed the same way at the end of every Update.
-			College_point = new Vector3(m_Pos.X, m_Pos.Y - 0.1f, 0.0f);		// 当たり点のカリングチェックよう
+			Coll_point = new Vector3(m_Pos.X, m_Pos.Y - 0.1f, 0.0f);		// 当たり点のカリングチェックよう
 			m_stats = Stats.UPDATE_AND_RENDERING;
 			m_Color = new Vector4(1.0f, 1.0f, 1.0f, 1.0f);
 			bomb_rec = boom_rec;
@@ -497,8 +497,8 @@ namespace MelnoVia
 			fuse_effect.SetTextureCoord((uint)anmID * 32, 0, 32, 32);
 			fuse_effect.update_vertexbuffer();
 
-			College_point = new Vector3(m_Pos.X, m_Pos.Y - 0.1f, 0.0f);
-			ring_bill.pos = College_point;
+			Coll_point = new Vector3(m_Pos.X, m_Pos.Y - 0.1f, 0.0f);
+			ring_bill.pos = Coll_point;
 
 			miss_bill.pos = m_Pos;
 			miss_bill.update_vertexbuffer();

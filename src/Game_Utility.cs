@@ -242,7 +242,7 @@ namespace MelnoVia
                 {
                     byte[] ch = new byte[1];
                     // A size between brackets may have at most 20 digits, or indexing throws.
-                    char[] wiht_height = new char[20];
+                    char[] width_height = new char[20];
 
                     int v_count = 0;
 
@@ -255,13 +255,13 @@ namespace MelnoVia
                             break;
                         }
 
-                        wiht_height[v_count] = (char)ch[0];
+                        width_height[v_count] = (char)ch[0];
 
                         v_count++;
                     }
 
                     // Unused tail slots stay '\0' inside the string passed to Convert.ToInt32.
-                    string size_w_h = new string(wiht_height);
+                    string size_w_h = new string(width_height);
 
                     int i = System.Convert.ToInt32(size_w_h);
 

@@ -32,7 +32,7 @@ namespace MelnoVia{
 
 		private bool is_newrecord;	//高得点更新中かどうか
 
-		private bool is_savetriger;	//何回も保存処理は行わない
+		private bool is_savetrigger;	//何回も保存処理は行わない
 
 		private int newrecord_time;	//更新記録の表示時間
 
@@ -221,7 +221,7 @@ namespace MelnoVia{
 
 			scorereset_cnt =0;
 			
-			is_savetriger = false;
+			is_savetrigger = false;
 
 			bgm_player.Volume = 0.6f;
 			bgm_player.Play();
@@ -403,14 +403,14 @@ namespace MelnoVia{
 					result_act.Set_gamestatus(ninja_act.Game_stats);
 
 					//リーダーボードのデータとリザルトのデータを切り替える
-					GamePadData gampad = AppMain.gamePadData;
+					GamePadData gamepad = AppMain.gamePadData;
 
-					if((gampad.Buttons & GamePadButtons.Left) !=0 && result_act.Get_Showflag()){
+					if((gamepad.Buttons & GamePadButtons.Left) !=0 && result_act.Get_Showflag()){
 						result_act.Set_Showflag(false);
 						leaderboard_act.Set_Showflag(true);
 					}
 
-					if((gampad.Buttons & GamePadButtons.Right) !=0 && !result_act.Get_Showflag()){
+					if((gamepad.Buttons & GamePadButtons.Right) !=0 && !result_act.Get_Showflag()){
 						result_act.Set_Showflag(true);
 						leaderboard_act.Set_Showflag(false);
 					}
@@ -418,8 +418,8 @@ namespace MelnoVia{
 
 					if(!result_act.Get_Showflag()){
 						if(
-						   ((gampad.Buttons & GamePadButtons.L) != 0)&&
-						   ((gampad.Buttons & GamePadButtons.R) != 0)
+						   ((gamepad.Buttons & GamePadButtons.L) != 0)&&
+						   ((gamepad.Buttons & GamePadButtons.R) != 0)
 						){
 							//押し込み時間が一定以上ならスコアをリセットさせる
 							scorereset_cnt++;
@@ -450,21 +450,21 @@ namespace MelnoVia{
 					result_act.SetGamestats(ninja_act.Game_stats);
 
 					//リーダーボードのデータとリザルトのデータを切り替える
-					GamePadData gampad = AppMain.gamePadData;
-					if((gampad.Buttons & GamePadButtons.Left) !=0 && result_act.Get_Showflag()){
+					GamePadData gamepad = AppMain.gamePadData;
+					if((gamepad.Buttons & GamePadButtons.Left) !=0 && result_act.Get_Showflag()){
 						result_act.Set_Showflag(false);
 						leaderboard_act.Set_Showflag(true);
 					}
 
-					if((gampad.Buttons & GamePadButtons.Right) !=0 && !result_act.Get_Showflag()){
+					if((gamepad.Buttons & GamePadButtons.Right) !=0 && !result_act.Get_Showflag()){
 						result_act.Set_Showflag(true);
 						leaderboard_act.Set_Showflag(false);	
 					}
 
 					if(!result_act.Get_Showflag()){
 						if(
-						   ((gampad.Buttons & GamePadButtons.L) != 0)&&
-						   ((gampad.Buttons & GamePadButtons.R) != 0)
+						   ((gamepad.Buttons & GamePadButtons.L) != 0)&&
+						   ((gamepad.Buttons & GamePadButtons.R) != 0)
 						){
 							//押し込み時間が一定以上ならスコアをリセットさせる
 							scorereset_cnt++;
@@ -536,7 +536,7 @@ namespace MelnoVia{
 
 					// Ranks and saves only once per run. The first place res_score beats pushes
 					// the lower entries down and drops fifth place.
-					if(!is_savetriger){
+					if(!is_savetrigger){
 
 						for(int i =0 ; i<5 ; i++){
 							if(res_score > saved_data[AppMain.stage_number*5 +i].m_score){
@@ -557,7 +557,7 @@ namespace MelnoVia{
 							}
 						}
 						leaderboard_act.Set_Newrecordnum(new_rec_num);
-						is_savetriger = true;
+						is_savetrigger = true;
 					}
 			}
 

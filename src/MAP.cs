@@ -107,7 +107,7 @@ namespace MelnoVia
 			return val.X <= cam_data.GetCamPos ().X - 20;
 		}
 
-		private bool CheckDeadmapfiled (Mapboard val)
+		private bool CheckDeadmapfield (Mapboard val)
 		{
 			// Checks only the last point, so a chunk is dropped, and its buffer released, once its
 			// last point is 20 or more units behind the camera.
@@ -225,7 +225,7 @@ namespace MelnoVia
 				}
 			}
 
-			map_spri.RemoveAll (CheckDeadmapfiled);
+			map_spri.RemoveAll (CheckDeadmapfield);
 			map_pos.RemoveAll (CheckDeadmap);
 			base.Update ();
 		}

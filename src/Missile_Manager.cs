@@ -27,7 +27,7 @@ namespace MelnoVia
 		private Texture2D Missile_tex;
 		private Texture2D Smoke_tex;
 		private Texture2D Fuse_tex;
-		private ulong Atkk_cnt = 0;
+		private ulong Attack_cnt = 0;
 		public const int Missiles_cnt = 32;
 		private int added_Missile_cnt = 0;
 		private Sound arrow_se;
@@ -40,8 +40,8 @@ namespace MelnoVia
 		private Camera_3D cam_act;
 		private MAP map_act;
 		private int fire_cnt;
-		private const int INIT_FIRCNT = 60;
-		private const int USUAL_FIRCNT = 120;
+		private const int INIT_FIRECNT = 60;
+		private const int USUAL_FIRECNT = 120;
 		private Vector3 previous_player_pos;
 		private int Wave = 0;
 		private Arithmetical player_speed_avg;
@@ -54,8 +54,8 @@ namespace MelnoVia
 			Fuse_tex = new Texture2D ("/Application/images/ingame/Fuse_effect.png", false); 
 			added_Missile_cnt = 0;
 
-			fire_cnt = INIT_FIRCNT;
-			Atkk_cnt = 0;
+			fire_cnt = INIT_FIRECNT;
+			Attack_cnt = 0;
 			Wave = 0;
 			player_speed_avg = new Arithmetical (10);
 
@@ -125,7 +125,7 @@ namespace MelnoVia
 						Vector3 speed = new Vector3 (speedx * -0.01f, speedy * 0.014f, 0);
 						Arrow missile = new Arrow (Missile_tex, arrow_se, arrow_stuck_se);
 						missile.Born_Arrow (ref pos, ref speed, ref map_act);
-						Atkk_cnt++;
+						Attack_cnt++;
 						missiles.Add (missile);
 					
 					}
@@ -148,7 +148,7 @@ namespace MelnoVia
 
 						missile.Born_Bomb (ref pos, ref speed, bodysize, ref map_act, bodysize, boom_time);
 
-						Atkk_cnt++;
+						Attack_cnt++;
 						missiles.Add (missile);
 
 
@@ -213,7 +213,7 @@ namespace MelnoVia
 				}
 			
 				// After 120 waves the interval is zero or negative, so volleys fire every frame.
-				fire_cnt = USUAL_FIRCNT - Wave;
+				fire_cnt = USUAL_FIRECNT - Wave;
 			}
 
 			foreach (Missile missile in missiles) {

@@ -11,7 +11,7 @@ namespace MelnoVia
     {
         // Player Parameter
         private const float ARROW_DAMAGE = 10.0f;    // 矢ダメージ
-        private const float BOOMB_DAMAGE = 20.0f;    // 爆弾ダメージ
+        private const float BOMB_DAMAGE = 20.0f;    // 爆弾ダメージ
         private enum Ninja_stats
         {
             RUN,
@@ -28,7 +28,7 @@ namespace MelnoVia
         private MAP map_act;
         private Enemy_Manager enemy_act;
         private Missile_Manager missiles_act;
-        private Particle_Manager paticle_act;
+        private Particle_Manager particle_act;
         private Energy_bar energy_bar;
         private int jump_cnt;
         private uint ptn_cnt;
@@ -36,7 +36,7 @@ namespace MelnoVia
         private float anm_cnt;
         private float speed_limit;
         private float add_speed;
-        private int lasted_kill_num;
+        private int last_kill_num;
         public int combo;
         const int NEXT_COMBOTIME = 120;
         public Score_Counter counter;
@@ -91,7 +91,7 @@ namespace MelnoVia
             jump_cnt = 0;
             anm_cnt = 0.0f;
             attack_motion_frame_cnt = 0;
-            lasted_kill_num = 0;
+            last_kill_num = 0;
             counter = new Score_Counter();
             Killed_Boss = false;
             Game_stats = 0;
@@ -124,7 +124,7 @@ namespace MelnoVia
         public void SetMapact(ref MAP act) { map_act = act; }
         public void SetMissileact(ref Missile_Manager act) { missiles_act = act; }
         public void SetEnemyact(ref Enemy_Manager act) { enemy_act = act; }
-        public void SetParticleact(ref Particle_Manager act) { paticle_act = act; }
+        public void SetParticleact(ref Particle_Manager act) { particle_act = act; }
         public void SetGamespeed(float speed ) { game_speed = speed; }
         public void SetStageNum(int num) { stage_num = num; }
         public uint GetStop_Time() { return stop_time; }
@@ -325,10 +325,10 @@ namespace MelnoVia
                             // The frame index uses ptn_cnt from the previous update; ptn_cnt is
                             // zero until the first Update runs the state switch, and the modulo
                             // would then divide by zero.
-                            paticle_act.Add_Particle(ref tmp, enemy.is_tex, ref info, (int)((int)(anm_cnt) % ptn_cnt));
+                            particle_act.Add_Particle(ref tmp, enemy.is_tex, ref info, (int)((int)(anm_cnt) % ptn_cnt));
                             // A combo only continues when enemies are cut in consecutive num
                             // order; any gap resets it to zero.
-                            if (lasted_kill_num + 1 == enemy.num)
+                            if (last_kill_num + 1 == enemy.num)
                             {
                                 combo++;
                             }
@@ -336,7 +336,7 @@ namespace MelnoVia
                             // Enemy kills score type*100 plus a combo bonus; e.g. type 2 with
                             // combo 3 gives 200 + (int)(1.6*3*62) = 200 + 297 = 497.
                             counter.Add_Score(enemy.type * 100 + (int)(1.6f * combo * 62));
-                            lasted_kill_num = enemy.num;
+                            last_kill_num = enemy.num;
                             enemy.is_live = false;
                             if (stats != Ninja_stats.JUMP)
                             {
@@ -364,7 +364,7 @@ namespace MelnoVia
                                 // ジャンプ状態ならば
                                 if (stats == Ninja_stats.JUMP)
                                 {
-                                    len = (missile_arrow.Get_CollgePoint() - pos).Length();
+                                    len = (missile_arrow.Get_CollPoint() - pos).Length();
                                     // 矢と忍者の距離が近ければ
                                     if (len < bill.Width * 0.35f)
                                     {
@@ -374,7 +374,7 @@ namespace MelnoVia
                                             arrow_vec.X = missile_arrow.Get_Vec().X * 0.5f;
                                             // An arrow above the centre is knocked upward with its
                                             // Y speed reversed; one below keeps 5% of its Y speed.
-                                            if (missile_arrow.Get_CollgePoint().Y > pos.Y)
+                                            if (missile_arrow.Get_CollPoint().Y > pos.Y)
                                             {
                                                 missile_arrow.Set_Arrowstatus(Arrow.ARROW_STATUS.THRUM_UP);
                                                 arrow_vec.Y = missile_arrow.Get_Vec().Y * -0.5f;
@@ -408,7 +408,7 @@ namespace MelnoVia
                                 else  // ジャンプ状態でなければ
                                 {
                                     // 矢と忍者の当たり判定
-                                    len = (missile_arrow.Get_CollgePoint() - pos).Length();
+                                    len = (missile_arrow.Get_CollPoint() - pos).Length();
                                     if (len < bill.Width * 0.24f)
                                     {
                                         if (missile_arrow.Get_Arrowstatus() == Arrow.ARROW_STATUS.FLYING)
@@ -443,7 +443,7 @@ namespace MelnoVia
                                             info.Scale = new Vector2(2.5f, 2.5f);
 
                                             Vector3 tmp = missile_arrow.Get_Pos();
-                                            paticle_act.Add_Particle(ref tmp, missile_arrow.Get_Texture(), ref info, 0);
+                                            particle_act.Add_Particle(ref tmp, missile_arrow.Get_Texture(), ref info, 0);
                                             counter.Add_Score(10 + 100 * (int)(1.6f * combo));
                                             if (Runmod_combotimer == 0)
                                             {
@@ -468,30 +468,30 @@ namespace MelnoVia
                             }
                             else if (missile.Get_Type() == Missile_Manager.TYPE.BOMB)
                             {
-                                Bomb missiboomb = (Bomb)missile;
-                                len = (missiboomb.Get_Pos() - pos).Length();
-                                float boomb_radius = (missiboomb.Get_Bombsize() + bill.Width) * 0.4f;
+                                Bomb missile_bomb = (Bomb)missile;
+                                len = (missile_bomb.Get_Pos() - pos).Length();
+                                float bomb_radius = (missile_bomb.Get_Bombsize() + bill.Width) * 0.4f;
                                 // A bomb is only set off while Right is held and the ninja is on
                                 // the ground, and only while its state is START_CNT or THROW.
                                 if ((AppMain.gamePadData.Buttons & GamePadButtons.Right) != 0 && stats != Ninja_stats.JUMP)
                                 {
-                                    if (missiboomb.Get_Bombstatus() == Bomb.BOMB_STATUS.START_CNT ||
-                                        missiboomb.Get_Bombstatus() == Bomb.BOMB_STATUS.THROW)
+                                    if (missile_bomb.Get_Bombstatus() == Bomb.BOMB_STATUS.START_CNT ||
+                                        missile_bomb.Get_Bombstatus() == Bomb.BOMB_STATUS.THROW)
                                     {
                                         // 弾が忍者の近くにきたら起爆
-                                        if (len < boomb_radius)
+                                        if (len < bomb_radius)
                                         {
-                                            missiboomb.Set_Bombstatus(Bomb.BOMB_STATUS.END);
+                                            missile_bomb.Set_Bombstatus(Bomb.BOMB_STATUS.END);
                                             Particle_Manager.Particle_Info info;
                                             info.Cx = 64;
                                             info.Cy = 0;
                                             info.Cw = 64;
                                             info.Ch = 64;
-                                            info.Scale = new Vector2(missiboomb.Get_Bombsize(), missiboomb.Get_Bombsize());
+                                            info.Scale = new Vector2(missile_bomb.Get_Bombsize(), missile_bomb.Get_Bombsize());
 
-                                            Vector3 tmp = missiboomb.Get_Pos();
-                                            paticle_act.Add_Particle(ref tmp, missiboomb.Get_Texture(), ref info, 0);
-                                            counter.Add_Score((int)(BOOMB_DAMAGE * missiboomb.Get_BoomRect()) + 100 * (int)(1.6f * combo));
+                                            Vector3 tmp = missile_bomb.Get_Pos();
+                                            particle_act.Add_Particle(ref tmp, missile_bomb.Get_Texture(), ref info, 0);
+                                            counter.Add_Score((int)(BOMB_DAMAGE * missile_bomb.Get_BoomRect()) + 100 * (int)(1.6f * combo));
                                             if (Runmod_combotimer == 0)
                                             {
                                                 Runmod_combotimer = NEXT_COMBOTIME;
@@ -514,11 +514,11 @@ namespace MelnoVia
                                 }
                                 // Blast damage is dealt every frame the bomb stays in its BOMB
                                 // state within range, so a longer blast takes more HP.
-                                if (len < ( missiboomb.Get_BoomRect() + bill.Width * 0.6f ) * 0.7f)
+                                if (len < ( missile_bomb.Get_BoomRect() + bill.Width * 0.6f ) * 0.7f)
                                 {
-                                    if (missiboomb.Get_Bombstatus() == Bomb.BOMB_STATUS.BOMB)
+                                    if (missile_bomb.Get_Bombstatus() == Bomb.BOMB_STATUS.BOMB)
                                     {
-                                        HP -= BOOMB_DAMAGE;
+                                        HP -= BOMB_DAMAGE;
                                     }
                                 }
                             }

@@ -15,38 +15,38 @@ namespace MelnoVia
         // Number parameter
         private UInt32 printing_number;
         private UInt32 next_number;
-        private int printing_geta;
+        private int printing_digits;
         Sprite[] num_spri;
         Vector2 init_pos;
-        float init_sacle;
-        float effec_scale;
+        float init_scale;
+        float effect_scale;
         private bool is_print_zero;
         private float draw_scale;
         private float alpha;
 
         public override void Term() 
         {
-            for(int i = 0; i < printing_geta; i++)
+            for(int i = 0; i < printing_digits; i++)
             {
                 num_spri[i].term();
             }
             base.Term();
         }
-        public Print_number(string name, int geta, Vector2 start_pos, float scale, bool is_printout_zero = false) : base(name) 
+        public Print_number(string name, int digits, Vector2 start_pos, float scale, bool is_printout_zero = false) : base(name) 
         {
             // lib
             num_tex = AppMain.Number_tex;
 
             printing_number = 0;
-            printing_geta = geta;
-            num_spri = new Sprite[printing_geta];
-            init_sacle = scale;
-            for (int i = 0; i < printing_geta; i++)
+            printing_digits = digits;
+            num_spri = new Sprite[printing_digits];
+            init_scale = scale;
+            for (int i = 0; i < printing_digits; i++)
             {
                 num_spri[i] = new Sprite(AppMain.graphics, num_tex);
-                num_spri[i].SetScale(new Vector2(init_sacle, init_sacle));
+                num_spri[i].SetScale(new Vector2(init_scale, init_scale));
             }
-            effec_scale = init_sacle * 1.4f;
+            effect_scale = init_scale * 1.4f;
             init_pos = start_pos;
             is_print_zero = is_printout_zero;
             alpha = 1.0f;
@@ -67,15 +67,15 @@ namespace MelnoVia
             if(next_number != printing_number)
             {
                 printing_number = next_number;
-                draw_scale = effec_scale;
+                draw_scale = effect_scale;
             }
-            if(draw_scale > init_sacle)
+            if(draw_scale > init_scale)
             {
                 draw_scale -= 0.05f;
             }
             else
             {
-                draw_scale = init_sacle;
+                draw_scale = init_scale;
             }
             UInt32 num = printing_number;
             if (is_print_zero == false)
@@ -83,14 +83,14 @@ namespace MelnoVia
                 // Digits go right to left from init_pos, spaced 25 times the base scale; e.g. 305
                 // draws 5, 0, 3. Without zero padding, drawing stops after the highest nonzero
                 // digit, and 0 still shows one digit.
-                for (int i = 0; i < printing_geta; i++)
+                for (int i = 0; i < printing_digits; i++)
                 {
                     UInt32 ptn = num % 10;
                     // Each digit is taken from a 32-pixel column of the number texture, using a
                     // 31-pixel width.
                     num_spri[i].SetTextureCoord(32 * ptn, 0, 31, 32);
                     num_spri[i].SetScale(new Vector2(draw_scale, draw_scale));
-                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_sacle * i, init_pos.Y);
+                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
                     num_spri[i].SetColor(1.0f, 1.0f, 1.0f, alpha);
                     num_spri[i].update_vertexbuffer();
                     num_spri[i].Render(ref AppMain.screenMatrix);
@@ -100,14 +100,14 @@ namespace MelnoVia
             }
             else
             {
-                // With zero padding every slot is drawn, so values longer than geta lose their
-                // high digits.
-                for (int i = 0; i < printing_geta; i++)
+                // With zero padding every slot is drawn, so values with more digits than
+                // printing_digits lose their high digits.
+                for (int i = 0; i < printing_digits; i++)
                 {
                     UInt32 ptn = num % 10;
                     num_spri[i].SetTextureCoord(32 * ptn, 0, 31, 32);
                     num_spri[i].SetScale(new Vector2(draw_scale, draw_scale));
-                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_sacle * i, init_pos.Y);
+                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
                     num_spri[i].SetColor(1.0f, 1.0f, 1.0f, alpha);
                     num_spri[i].update_vertexbuffer();
                     num_spri[i].Render(ref AppMain.screenMatrix);
