@@ -58,7 +58,7 @@ namespace MelnoVia
 		private Billboard   fuse_effect; //　火花
 
 		// フィールドで保持する値 BornBombで設定
-		private float bomb_rec; 
+		private float blast_radius; 
 		private Vector3 down_point;
 		private Vector3 front_point; 
 		private Vector3 back_point;
@@ -82,9 +82,9 @@ namespace MelnoVia
 		private System.Random random = new System.Random((int)AppMain.stopwatch.ElapsedMilliseconds);
 
 		private float fuse_anmcnt;     // 導火線アニメーションカウンタ
-		private float rect_alpha; 	// Ringのα値
+		private float ring_alpha; 	// Ringのα値
 		private float line_w;		// リング線の範囲
-		private bool  rect_drawflag;// Rect描画時間計測
+		private bool  ring_drawflag;// Rect描画時間計測
 
 		// 燃焼的な感じ
 		private int   init_timer;   // 時限パラメータ
@@ -175,9 +175,9 @@ namespace MelnoVia
 			return down_point;
 		}
 		
-		public float Get_BoomRect()
+		public float Get_BlastRadius()
 		{
-			return bomb_rec;
+			return blast_radius;
 		}
 		
 		public BOMB_STATUS Get_Bombstatus()
@@ -199,7 +199,7 @@ namespace MelnoVia
 		/// Resets all per-throw state, so one Bomb can be reused. Fuse offsets scale with size
 		/// relative to 3.2, e.g. size 3.2 gives top 1.25, bottom 0.8.
 		/// </summary>
-		public void Born_Bomb(ref Vector3 pos, ref Vector3 vec, float size, ref MAP act, float boom_rec, int time)
+		public void Born_Bomb(ref Vector3 pos, ref Vector3 vec, float size, ref MAP act, float radius, int time)
 		{
 			// 球のサイズを取得
 			Scale = size;
@@ -211,7 +211,7 @@ namespace MelnoVia
 			Coll_point = new Vector3(m_Pos.X, m_Pos.Y - 0.1f, 0.0f);		// 当たり点のカリングチェックよう
 			m_stats = Stats.UPDATE_AND_RENDERING;
 			m_Color = new Vector4(1.0f, 1.0f, 1.0f, 1.0f);
-			bomb_rec = boom_rec;
+			blast_radius = radius;
 			status = BOMB_STATUS.THROW;
 			shock_flag = SHOCK_FLAG.NONE;
 			map_act = act;
@@ -220,8 +220,8 @@ namespace MelnoVia
 			// init_timer.
 			timer = time;
 
-			rect_drawflag = false;
-			rect_alpha = 0.0f;
+			ring_drawflag = false;
+			ring_alpha = 0.0f;
 			line_w = 0.1f;
 
 			// 火花初期化 
@@ -332,7 +332,7 @@ namespace MelnoVia
 
 					m_Vec.X = 0.0f;
 					m_Vec.Y = 0.0f;
-					rect_drawflag = true;
+					ring_drawflag = true;
 				
 				}
 				
@@ -441,26 +441,26 @@ namespace MelnoVia
 			}
 
 			// Rect表示
-			if(rect_drawflag)
+			if(ring_drawflag)
 			{
 				// The ring fades in while waiting and fades out after detonation; reaching zero
 				// ends the bomb once the flash has ended too.
 				if(!(status == BOMB_STATUS.BOMB || status == BOMB_STATUS.END))
 				{
-					rect_alpha += (1.0f - rect_alpha) * 0.08f;
-					if((1.0f - rect_alpha) < 0.02f)
+					ring_alpha += (1.0f - ring_alpha) * 0.08f;
+					if((1.0f - ring_alpha) < 0.02f)
 					{
-						rect_alpha = 1.0f;
+						ring_alpha = 1.0f;
 					}
 				}
 
 				if(status == BOMB_STATUS.BOMB || status == BOMB_STATUS.END)
 				{
-					rect_alpha += (0.0f - rect_alpha) * 0.08f;
-					if((rect_alpha - 0.0f) < 0.02f && effect_board[0].status == Effect_set.STATUS.NONE)
+					ring_alpha += (0.0f - ring_alpha) * 0.08f;
+					if((ring_alpha - 0.0f) < 0.02f && effect_board[0].status == Effect_set.STATUS.NONE)
 					{
-						rect_alpha = 0.0f;
-						rect_drawflag = false;
+						ring_alpha = 0.0f;
+						ring_drawflag = false;
 
 						status = BOMB_STATUS.NONE;
 						m_stats = Stats.NONE;
@@ -487,8 +487,8 @@ namespace MelnoVia
 			m_Pos += m_Vec;	
 
 
-			ring_bill.Create_Ring(6, line_w, bomb_rec);
-			ring_bill.SetColor(1.0f, 1.0f, 1.0f, rect_alpha);
+			ring_bill.Create_Ring(6, line_w, blast_radius);
+			ring_bill.SetColor(1.0f, 1.0f, 1.0f, ring_alpha);
 			ring_bill.SetTextureCoord(0, 0, 32, 32);
 
 			fuse_effect.pos.X = m_Pos.X;
@@ -516,7 +516,7 @@ namespace MelnoVia
 
 			if (m_stats == Stats.UPDATE_AND_RENDERING || m_stats == Stats.RENDERING_ONLY)
 			{
-				if(rect_drawflag)
+				if(ring_drawflag)
 				{
 					ring_bill.Render(ref vpmat);
 				}

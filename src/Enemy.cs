@@ -16,7 +16,7 @@ namespace MelnoVia
 		public Billboard enemy_bill;
 		public bool is_live;
 		public int num = 0;
-		public Texture2D is_tex;
+		public Texture2D enemy_tex;
 		
 		public void term ()
 		{
@@ -26,8 +26,8 @@ namespace MelnoVia
 		//　コンストラクタ
 		public Enemy (Texture2D tex, Vector2 scale, ref ANM_PRAM param, int ltype)
 		{			
-			is_tex = tex;
-			enemy_bill = new Billboard (AppMain.graphics, is_tex);
+			enemy_tex = tex;
+			enemy_bill = new Billboard (AppMain.graphics, enemy_tex);
 			Scale = scale;
 			enemy_bill.SetScale (ref Scale);
 			anm_param = param;

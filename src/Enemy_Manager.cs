@@ -213,7 +213,7 @@ namespace MelnoVia
 			}
 			
 			// Orders enemies by X, then num records each one's index in that order.
-			Enemy_List.Sort (test_compare);
+			Enemy_List.Sort (enemycompare);
 			
 			// The count is fixed at build time and is not lowered when dead enemies are removed.
 			enemy_cnt = Enemy_List.Count; 
@@ -225,7 +225,7 @@ namespace MelnoVia
 		}
 
 		// delegateにて使うかも
-		int test_compare (Enemy x, Enemy y)
+		int enemycompare (Enemy x, Enemy y)
 		{
 			if (x.GetPos().X < y.GetPos().X)
 			{

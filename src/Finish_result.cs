@@ -286,25 +286,25 @@ namespace MelnoVia
 			// Nothing updates or draws while Game_status is 0.
 			if( Game_status != 0)
 			{
-				Print_number m_tex   = ((Print_number)Result_act.Search("M_TIME"));
-				Print_number s_tex   = ((Print_number)Result_act.Search("S_TIME"));
-				Print_number mi_tex  = ((Print_number)Result_act.Search("Mi_TIME"));
-				Print_number dis_tex = ((Print_number)Result_act.Search("DISTANCE"));
-				Print_number mdis_tex= ((Print_number)Result_act.Search("M_DISTANCE"));
-				Print_number sco_tex = ((Print_number)Result_act.Search("SCORE"));
+				Print_number m_num   = ((Print_number)Result_act.Search("M_TIME"));
+				Print_number s_num   = ((Print_number)Result_act.Search("S_TIME"));
+				Print_number mi_num  = ((Print_number)Result_act.Search("Mi_TIME"));
+				Print_number dis_num = ((Print_number)Result_act.Search("DISTANCE"));
+				Print_number mdis_num= ((Print_number)Result_act.Search("M_DISTANCE"));
+				Print_number sco_num = ((Print_number)Result_act.Search("SCORE"));
 				// frame_time is counted at 60 frames per second. For example, 4530 frames gives 1
 				// min 15 s and 75500 ms, shown as 50 hundredths.
 				float m_time = (float)result_data.frame_time * 1000 / 60;
-				mi_tex.SetNum( (uint)m_time / 10 );
+				mi_num.SetNum( (uint)m_time / 10 );
 				
-				s_tex.SetNum( ( result_data.frame_time / 60 ) % 60);
-				m_tex.SetNum( ( result_data.frame_time / 60 ) / 60 );
+				s_num.SetNum( ( result_data.frame_time / 60 ) % 60);
+				m_num.SetNum( ( result_data.frame_time / 60 ) / 60 );
 				// The fractional part of the distance is shown as two digits. For example, 12.34
 				// shows 12 and 34.
 				float dubun   = result_data.distance - FMath.Floor( result_data.distance ) ;
-				dis_tex.SetNum( (uint)result_data.distance );
-				mdis_tex.SetNum( (uint)(dubun * 100 ) );
-				sco_tex.SetNum( result_data.score );
+				dis_num.SetNum( (uint)result_data.distance );
+				mdis_num.SetNum( (uint)(dubun * 100 ) );
+				sco_num.SetNum( result_data.score );
 				
 				for(int i = 0 ; i < 10 ; i++)
 				{
@@ -337,19 +337,19 @@ namespace MelnoVia
 					//数字
 					if( i == (int)SPRITE_LIST.TIME_SPRI )
 					{
-						mi_tex.SetAlpha( alp );
-						s_tex.SetAlpha( alp );
-						m_tex.SetAlpha( alp );
+						mi_num.SetAlpha( alp );
+						s_num.SetAlpha( alp );
+						m_num.SetAlpha( alp );
 						Dot_spri[0].SetColor( 1.0f , 1.0f , 1.0f , alp);
 						Dot_spri[1].SetColor( 1.0f , 1.0f , 1.0f , alp);
 					}else if( i == (int)SPRITE_LIST.DISTANCE_SPRI)
 					{
-						dis_tex.SetAlpha( alp );
-						mdis_tex.SetAlpha( alp );
+						dis_num.SetAlpha( alp );
+						mdis_num.SetAlpha( alp );
 						Dot_spri[2].SetColor( 1.0f , 1.0f , 1.0f , alp);
 					}else if( i == (int)SPRITE_LIST.SCORE_SPRI )
 					{
-						sco_tex.SetAlpha( alp );
+						sco_num.SetAlpha( alp );
 					}
 					// Each frame closes 20% of the remaining gap, so the scale eases out.
 					Now_scale[i] += dest * 0.2f;

@@ -298,7 +298,7 @@ namespace MelnoVia
 
                     byte[] ch_dat = new byte[1];
                     // Each cell value may have at most 5 characters; more overflows the buffer.
-                    char[] width_height_dat = new char[5];
+                    char[] cell_dat = new char[5];
 
                     int v_count = 0;
 
@@ -321,16 +321,16 @@ namespace MelnoVia
                                 break;
                             }
 
-                            width_height_dat[v_count] = (char)ch_dat[0];
+                            cell_dat[v_count] = (char)ch_dat[0];
 
                             v_count++;
                         }
 
-                        string np = new string(width_height_dat);
+                        string cell_str = new string(cell_dat);
 
                        
                         
-                        map.mapdata[j] = (ushort)System.Convert.ToInt32(np);
+                        map.mapdata[j] = (ushort)System.Convert.ToInt32(cell_str);
                         j++;
                         v_count = 0;
                         
@@ -338,7 +338,7 @@ namespace MelnoVia
                         // from a longer one.
                         for (int k = 0;k < 5;k++)
                         {
-                            width_height_dat[k] = '\0';
+                            cell_dat[k] = '\0';
                         }
 
                         // Stops after exactly w*h cells, and the file is read no further.

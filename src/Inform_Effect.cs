@@ -97,12 +97,12 @@ namespace MelnoVia
 		//描画
 		public override void Render()
 		{
-			Matrix4 cam_JP = cam_act.GetCam_mat();
+			Matrix4 cam_mat = cam_act.GetCam_mat();
 			for(int i = 0 ; i < 5 ; i++)
 			{
 				if( alpha[i] > 0.0f)
 				{
-					board[i].Render( ref cam_JP);
+					board[i].Render( ref cam_mat);
 				}
 			}
 			base.Render();

@@ -36,12 +36,12 @@ namespace MelnoVia{
 
 		private int newrecord_time;	//更新記録の表示時間
 
-		private int is_r =0;//選択するボタンが押されたかどうか
+		private int selected_button =0;//選択するボタンが押されたかどうか
 
 		//サウンドプレイヤーなど
 		Bgm ingame_bgm;
 		BgmPlayer bgm_player;
-		Sound is_selectse;	//選択音
+		Sound select_se;	//選択音
 		SoundPlayer select_player;
 
 		//常時平均算出クラス
@@ -74,8 +74,8 @@ namespace MelnoVia{
 			bgm_player = ingame_bgm.CreatePlayer();
 			bgm_player.Loop = true;
 
-			is_selectse = new Sound("/Application/sounds/SE/ok.wav");
-			select_player = is_selectse.CreatePlayer();
+			select_se = new Sound("/Application/sounds/SE/ok.wav");
+			select_player = select_se.CreatePlayer();
 
 			newrecord_time = 30;
 			is_newrecord =false;
@@ -197,7 +197,7 @@ namespace MelnoVia{
 			//フェードの生成
 			Ingame_act.AddChild(new Fade_func("Fade_func",false));
 	
-			is_r = 0;
+			selected_button = 0;
 		
 			timer=0;
 
@@ -604,8 +604,8 @@ namespace MelnoVia{
 			//フェードさせて、各シーンへ移行
 
 			if(ninja_act.Game_stats !=0){
-				// Only the page that shows results accepts input. R sets is_r to 1 and L sets it
-				// to 2. The scene changes only after the fade reports done.
+				// Only the page that shows results accepts input. R sets selected_button to 1 and L
+				// sets it to 2. The scene changes only after the fade reports done.
 				Fade_func fade_act = (Fade_func) Ingame_act.GetActor("Fade_func");
 
 				if(AppMain.stage_number != 4 ){
@@ -616,13 +616,13 @@ namespace MelnoVia{
 						if(((AppMain.gamePadData.ButtonsDown & GamePadButtons.R) != 0 )) {
 							fade_act.Setflag(true);
 							select_player.Play();
-							is_r = 1;
+							selected_button = 1;
 						}
 						//選択ボタンのいずれかが押された際は次のシーンへ
 						if(((AppMain.gamePadData.ButtonsDown & GamePadButtons.L) != 0 )) {
 							fade_act.Setflag(true);
 							select_player.Play();
-							is_r = 2;
+							selected_button = 2;
 						}
 					}
 				}else{
@@ -633,24 +633,24 @@ namespace MelnoVia{
 						if(((AppMain.gamePadData.ButtonsDown & GamePadButtons.R) != 0 )) {
 							fade_act.Setflag(true);
 							select_player.Play();
-							is_r = 1;
+							selected_button = 1;
 						}
 						//選択ボタンのいずれかが押された際は次のシーンへ
 						if(((AppMain.gamePadData.ButtonsDown & GamePadButtons.L) != 0 )) {
 							fade_act.Setflag(true);
 							select_player.Play();
-							is_r = 2;
+							selected_button = 2;
 						}
 					}
 				}
 
 				//ボタンが選ばれていた際は
-				if(fade_act.doneflag() && ( is_r != 0)){
+				if(fade_act.doneflag() && ( selected_button != 0)){
 					// 1 restarts this same scene, and 2 returns to the title screen.
-					if(is_r ==1)
+					if(selected_button ==1)
 						AppMain.Scenemanager.Change_scene(SceneManager.SCENE_LIST.INGAME_SCENE,false);
 
-					else if(is_r ==2)
+					else if(selected_button ==2)
 						AppMain.Scenemanager.Change_scene(SceneManager.SCENE_LIST.START_SCENE,false);
 
 				}
@@ -662,7 +662,7 @@ namespace MelnoVia{
 			// Dead and checked, so child actors get cleaned up.
 			ingame_bgm.Dispose();
 			bgm_player.Dispose();
-			is_selectse.Dispose();
+			select_se.Dispose();
 			select_player.Dispose();
 			
 

@@ -122,7 +122,7 @@ namespace MelnoVia
 		{
 			// Occupancy grid for one chunk, indexed as posy * 400 + posx, so posx must stay below
 			// 400.
-			int[] next_jump = new int[15 * 600];
+			int[] occupied = new int[15 * 600];
 
 			Create_width += 0.002f;
 			Create_height += 0.001f;
@@ -173,8 +173,8 @@ namespace MelnoVia
 							int posx = wh + (x - 1);
 							int posy = height + ((y - (3 - 1)));
 
-							if (next_jump [posy * 400 + posx] == 0) {
-								next_jump [posy * 400 + posx] = 1;
+							if (occupied [posy * 400 + posx] == 0) {
+								occupied [posy * 400 + posx] = 1;
 								// Each chunk is shifted by 200 columns per chunk already built.
 								Vector3 pos = new Vector3((float)(posx + (200 * created_mapcnt)), (30 - posy) - 15, 0);
 								map_pos.Add (pos);
@@ -189,8 +189,8 @@ namespace MelnoVia
 							int posx = or_Min2 + x;
 							int posy = or_height2 + y;
 
-							if (next_jump [posy * 400 + posx] == 0) {
-								next_jump [posy * 400 + posx] = 1;
+							if (occupied [posy * 400 + posx] == 0) {
+								occupied [posy * 400 + posx] = 1;
 								Vector3 pos = new Vector3((float)(posx + (200 * created_mapcnt)), (posy), 0);
 								map_pos.Add (pos);
 							}

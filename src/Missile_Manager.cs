@@ -102,7 +102,7 @@ namespace MelnoVia
 
 		public void Fire_Missile (int cnt, TYPE type, int boom_time)
 		{
-			Vector3 cam_po = cam_act.GetCamPos ();
+			Vector3 cam_pos = cam_act.GetCamPos ();
 			Vector3 temp = cam_act.GetCamPos () - previous_player_pos;
 			float player_speed = temp.Length ();
 		
@@ -121,7 +121,7 @@ namespace MelnoVia
 						speedx = rand.Next (83, 99) * (1.35f - player_speed_avg.GetAverage () / 0.52f);
 						speedy = rand.Next (33, 36);
 			
-						Vector3 pos = new Vector3 (cam_po.X + 28, cam_po.Y + (randPosy * 0.01f), 0);
+						Vector3 pos = new Vector3 (cam_pos.X + 28, cam_pos.Y + (randPosy * 0.01f), 0);
 						Vector3 speed = new Vector3 (speedx * -0.01f, speedy * 0.014f, 0);
 						Arrow missile = new Arrow (Missile_tex, arrow_se, arrow_stuck_se);
 						missile.Born_Arrow (ref pos, ref speed, ref map_act);
@@ -141,7 +141,7 @@ namespace MelnoVia
 						float bomb_cos = FMath.Cos (bomb_r);
 						float bomb_sin = FMath.Sin (bomb_r);
 						float power_d = 0.0005f + (i * 0.1f + 0.01f);
-						Vector3 pos = new Vector3 (cam_po.X + 32, rand.Next (0, 7) + cam_po.Y, 0);
+						Vector3 pos = new Vector3 (cam_pos.X + 32, rand.Next (0, 7) + cam_pos.Y, 0);
 						Vector3 speed = new Vector3 (bomb_cos * power_d, bomb_sin * power_d, 0);
 						Bomb missile = new Bomb (Missile_tex, Smoke_tex, Fuse_tex, bounce_se, bomb_se, bomb_sliced_se);
 						float bodysize = 3.4f;

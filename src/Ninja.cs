@@ -325,7 +325,7 @@ namespace MelnoVia
                             // The frame index uses ptn_cnt from the previous update; ptn_cnt is
                             // zero until the first Update runs the state switch, and the modulo
                             // would then divide by zero.
-                            particle_act.Add_Particle(ref tmp, enemy.is_tex, ref info, (int)((int)(anm_cnt) % ptn_cnt));
+                            particle_act.Add_Particle(ref tmp, enemy.enemy_tex, ref info, (int)((int)(anm_cnt) % ptn_cnt));
                             // A combo only continues when enemies are cut in consecutive num
                             // order; any gap resets it to zero.
                             if (last_kill_num + 1 == enemy.num)
@@ -491,7 +491,7 @@ namespace MelnoVia
 
                                             Vector3 tmp = missile_bomb.Get_Pos();
                                             particle_act.Add_Particle(ref tmp, missile_bomb.Get_Texture(), ref info, 0);
-                                            counter.Add_Score((int)(BOMB_DAMAGE * missile_bomb.Get_BoomRect()) + 100 * (int)(1.6f * combo));
+                                            counter.Add_Score((int)(BOMB_DAMAGE * missile_bomb.Get_BlastRadius()) + 100 * (int)(1.6f * combo));
                                             if (Runmod_combotimer == 0)
                                             {
                                                 Runmod_combotimer = NEXT_COMBOTIME;
@@ -514,7 +514,7 @@ namespace MelnoVia
                                 }
                                 // Blast damage is dealt every frame the bomb stays in its BOMB
                                 // state within range, so a longer blast takes more HP.
-                                if (len < ( missile_bomb.Get_BoomRect() + bill.Width * 0.6f ) * 0.7f)
+                                if (len < ( missile_bomb.Get_BlastRadius() + bill.Width * 0.6f ) * 0.7f)
                                 {
                                     if (missile_bomb.Get_Bombstatus() == Bomb.BOMB_STATUS.BOMB)
                                     {

@@ -74,11 +74,11 @@ namespace MelnoVia
             {
                 // Alpha drops linearly with distance: 1 when the camera X matches the board, 0 at
                 // 24 units or more, e.g. 12 units away gives 0.5.
-                float addalpha = FMath.Abs(cam_act.GetCamPos().X - (inform_board[i].pos.X)) / 24.0f;
+                float distance_rate = FMath.Abs(cam_act.GetCamPos().X - (inform_board[i].pos.X)) / 24.0f;
 
-                if (addalpha > 1.0f) { addalpha = 1.0f; }
+                if (distance_rate > 1.0f) { distance_rate = 1.0f; }
 
-                board_alpha[i] = 1.0f - addalpha;
+                board_alpha[i] = 1.0f - distance_rate;
             }
             for (int i = 0; i < board_alpha.Length; i++)
             {

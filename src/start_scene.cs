@@ -315,9 +315,9 @@ namespace MelnoVia
             // once the fade reports it is done.
             if (e_title.title_stats == Title.TITLE_STATS.INGAME_ && e_title.cam_act.Status == Actor.ActorStatus.Rest)
             {                
-                Fade_func flag = (Fade_func)this.Title_Root.GetActor("FadeFunc");
-                flag.Setflag(true);
-                if (flag.doneflag())
+                Fade_func fade = (Fade_func)this.Title_Root.GetActor("FadeFunc");
+                fade.Setflag(true);
+                if (fade.doneflag())
                 {
                     // Loading is reached only through this branch.
                     AppMain.Scenemanager.Change_scene( SceneManager.SCENE_LIST.LOAD_SCENE,false);
@@ -700,11 +700,11 @@ namespace MelnoVia
             }
 
             // menuname_list[8] is the cursor and not a Selecte_menu, so the loop above stops at 8.
-            Cursor test = (Cursor)this.title_screen.GetActor(this.menuname_list[8]);
-            Selecte_menu title_list = ((Selecte_menu)this.title_screen.GetActor(this.menuname_list[selected_num]));
+            Cursor cursor = (Cursor)this.title_screen.GetActor(this.menuname_list[8]);
+            Selecte_menu selected_menu = ((Selecte_menu)this.title_screen.GetActor(this.menuname_list[selected_num]));
             // Sets the cursor one cursor width to the left (64 times scale 0.6, which is 38.4) of
             // the pick, and lowers it by half of that item's height.
-            test.SetPosition(new Vector2(title_list.GetPosition().X - (64.0f*0.6f), title_list.GetPosition().Y + (this.menutex_size[selected_num].Y *0.5f)));
+            cursor.SetPosition(new Vector2(selected_menu.GetPosition().X - (64.0f*0.6f), selected_menu.GetPosition().Y + (this.menutex_size[selected_num].Y *0.5f)));
 
             this.title_screen.Update();
             base.Update();
