@@ -81,7 +81,7 @@ namespace MelnoVia
                 if( 0 < (nowTimeMs - prevFpsTime) )
                 {
                     nowMs = (nowTimeMs - prevFpsTime);
-                    nowFps = 1000.0f / (float)nowMs;
+                    nowFps = 1000.0f / nowMs;
                 }else
                 {
                     nowMs = (nowTimeMs - prevFpsTime);

@@ -170,18 +170,18 @@ namespace MelnoVia
             {
 
 
-                Vector3 aa = new Vector3(0.0f, 0.0f, 1.0f);
+                Vector3 Z_axis = new Vector3(0.0f, 0.0f, 1.0f);
 
                 // Bounce states add rotation every frame without a reset, so the arrow keeps
                 // spinning by Thrum_rotate degrees per frame.
                 if (Arrow_status == ARROW_STATUS.THRUM_DOWN)
                 {
-                    miss_bill.Rotate(-Thrum_rotate, ref aa);
+                    miss_bill.Rotate(-Thrum_rotate, ref Z_axis);
 
                 }
                 else if (Arrow_status == ARROW_STATUS.THRUM_UP)
                 {
-                    miss_bill.Rotate(Thrum_rotate, ref aa);
+                    miss_bill.Rotate(Thrum_rotate, ref Z_axis);
                 }
 
                 // stuck_trg makes the bounce sound play once per flight.

@@ -286,8 +286,7 @@ namespace MelnoVia
 				    down_point.Y > apos.Y - 0.5f && down_point.Y < apos.Y + 0.5f) 
 				{
 					shock_flag |= SHOCK_FLAG.DOWN;
-					float po = apos.Y + 0.5f + (1.03f * (Scale / 3.2f));
-					m_Pos.Y = po;
+					m_Pos.Y = apos.Y + 0.5f + (1.03f * (Scale / 3.2f));
 					if (se_player.Status == SoundStatus.Stopped)
 						se_player.Play();
 				}
@@ -303,8 +302,7 @@ namespace MelnoVia
 				    front_point.Y > apos.Y - 0.5f && front_point.Y < apos.Y + 0.5f) 
 				{
 					shock_flag |= SHOCK_FLAG.FRONT;
-					float po = apos.X + 0.5f + (1.03f * (Scale / 3.2f));
-					m_Pos.X = po;
+					m_Pos.X = apos.X + 0.5f + (1.03f * (Scale / 3.2f));
 					if (se_player.Status == SoundStatus.Stopped)
 						se_player.Play();
 				}
@@ -375,7 +373,7 @@ namespace MelnoVia
 							// Random scale 1.4 to 2.4.
 							effect_board[i].scale =  random.Next(14, 25) * 0.1f;
 							effect_board[i].vec = new Vector3(0.0f, 0.0f, 0.0f); 
-							Vector3 axis = new Vector3(0.0f, 0.0f, (float)1);
+							Vector3 axis = new Vector3(0.0f, 0.0f, 1.0f);
 							effect_board[i].board.Rotate(random.Next(360), ref axis);
 						}
 					}

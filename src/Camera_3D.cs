@@ -37,7 +37,7 @@ namespace MelnoVia
 			// Looks straight down -Z at the z=0 plane, so the view stays side-on while panning.
 			target_pos = new Vector3(cam_pos.X, cam_pos.Y, 0.0f);
 			up_vec = new Vector3(0.0f, 1.0f, 0.0f);
-			aspect = (float)AppMain.rectScreen.Width / (float)AppMain.rectScreen.Height;
+			aspect = (float)AppMain.rectScreen.Width / AppMain.rectScreen.Height;
 
 			// カメラ座標をビュー行列に変換
 			view_mat = Mathematics.LookAtRH(ref cam_pos, ref target_pos, ref up_vec);

@@ -203,8 +203,7 @@ namespace MelnoVia
 							// slightly larger over the body.
 							Enemy.ANM_PRAM param2 = new Enemy.ANM_PRAM (0.00f, 1, 1, 0, 0, 0, 0, 512, 512);
 							Enemy enemy2 = new Enemy (boss_eyetex, new Vector2 (8.4f, 8.4f), ref param2, 4);
-							Vector3 pos2 = new Vector3 (x, 30 - y - 15 - minus_y, 0.0f);
-							enemy2.SetPos (ref pos2);
+							enemy2.SetPos (ref pos);
 							Enemy_List.Add (enemy2);
 						}					
 					}

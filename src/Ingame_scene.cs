@@ -192,7 +192,7 @@ namespace MelnoVia{
 
 			//新記録たす
 			Ingame_act.AddChild(new New_Record("New_Record"));
-			((New_Record)Ingame_act.GetActor("New_Record")).Status = Actor.ActorStatus.Rest;
+			Ingame_act.GetActor("New_Record").Status = Actor.ActorStatus.Rest;
 
 			//フェードの生成
 			Ingame_act.AddChild(new Fade_func("Fade_func",false));
@@ -243,7 +243,7 @@ namespace MelnoVia{
 
 			// Velocity X scaled by 100. For example, 0.36 gives 112.5. The result is averaged over
 			// 10 frames and then clamped to the camera angle range of each stage.
-			averg.SetNewvalue((ninja_act.GetVec().X/0.32f)*1.0f*32);
+			averg.SetNewvalue((ninja_act.GetVec().X/0.32f)*32);
 
 	
 			Vector3 campos;
@@ -364,7 +364,7 @@ namespace MelnoVia{
 			}
 
 			//時間を渡して表示してもらう
-			float millitimer = ((float)timer*1000.0f/60.0f);
+			float millitimer = (timer*1000.0f/60.0f);
 
 			if(ninja_act.Game_stats !=0){
 
@@ -498,13 +498,13 @@ namespace MelnoVia{
 						million_num_act.Status = Actor.ActorStatus.Action;
 
 						second_num_act.SetPos(new Vector2(center.X -30,center.Y+40));
-						second_num_act.SetNum((uint)timer/60);
+						second_num_act.SetNum(timer/60);
 						second_num_act.SetAlpha(result_act.Get_Timealpha());
 						second_num_act.Status = Actor.ActorStatus.Action;
 
 						// Time-based score. 1920 frames scores 850003, and fewer frames score
 						// more.
-						res_score = (uint)(((1920.0f/(float)timer))*850003.0f);
+						res_score = (uint)((1920.0f/timer)*850003.0f);
 						
 						res_score += (uint)ninja_act.counter.Get_Score();
 		
@@ -579,17 +579,17 @@ namespace MelnoVia{
 			((Print_number)Ingame_act.GetActor("Million")).SetNum((uint)millitimer/10);
 			// Stage 4 shows minutes and seconds (0 to 59). The other stages show total seconds.
 			if(AppMain.stage_number == 4){
-				((Print_number)Ingame_act.GetActor("Second")).SetNum((uint)timer/60%60);
-				((Print_number)Ingame_act.GetActor("Minute")).SetNum((uint)timer/60/60);
+				((Print_number)Ingame_act.GetActor("Second")).SetNum(timer/60%60);
+				((Print_number)Ingame_act.GetActor("Minute")).SetNum(timer/60/60);
 			}
 			else
-				((Print_number)Ingame_act.GetActor("Second")).SetNum((uint)timer/60);
+				((Print_number)Ingame_act.GetActor("Second")).SetNum(timer/60);
 
 			((Print_number)Ingame_act.GetActor("Combo")).SetNum((uint)ninja_act.combo);	//コンボ数を渡す
 
 
 			//fpsを描写のため
-			fpsave.SetNewvalue((float)AppMain.nowFps);
+			fpsave.SetNewvalue(AppMain.nowFps);
 			base.Update();
 		}
 		

@@ -56,7 +56,7 @@ namespace MelnoVia
 					for(int x = 0; x < (map_data.w);x++){
 						if(map_data.mapdata[y * map_data.w + x] == 1){
 							// Flips rows so y grows upward and centres a 30-row grid around 0.
-							firstmap_data.Add (new field_data (new Vector3 ((float)x, 30 - y - 15, 0)));
+							firstmap_data.Add (new field_data (new Vector3 (x, 30 - y - 15, 0)));
 						}
 					}
 				}
@@ -176,7 +176,7 @@ namespace MelnoVia
 							if (occupied [posy * 400 + posx] == 0) {
 								occupied [posy * 400 + posx] = 1;
 								// Each chunk is shifted by 200 columns per chunk already built.
-								Vector3 pos = new Vector3((float)(posx + (200 * created_mapcnt)), (30 - posy) - 15, 0);
+								Vector3 pos = new Vector3(posx + (200 * created_mapcnt), (30 - posy) - 15, 0);
 								map_pos.Add (pos);
 							}
 						}
@@ -191,7 +191,7 @@ namespace MelnoVia
 
 							if (occupied [posy * 400 + posx] == 0) {
 								occupied [posy * 400 + posx] = 1;
-								Vector3 pos = new Vector3((float)(posx + (200 * created_mapcnt)), (posy), 0);
+								Vector3 pos = new Vector3(posx + (200 * created_mapcnt), posy, 0);
 								map_pos.Add (pos);
 							}
 						}

@@ -103,8 +103,7 @@ namespace MelnoVia
 		public void Fire_Missile (int cnt, TYPE type, int boom_time)
 		{
 			Vector3 cam_pos = cam_act.GetCamPos ();
-			Vector3 temp = cam_act.GetCamPos () - previous_player_pos;
-			float player_speed = temp.Length ();
+			float player_speed = (cam_pos - previous_player_pos).Length ();
 		
 			player_speed_avg.SetNewvalue (player_speed);
 		
@@ -190,7 +189,7 @@ namespace MelnoVia
 
 					// One arrow per volley, plus one more every 4 waves, up to 6; bombs per volley
 					// grow by one every 10 waves, up to 3.
-					Arrowfactor = (int)(Wave / 4) + 1;
+					Arrowfactor = Wave / 4 + 1;
 					if (Bombfactor > 3)
 						Bombfactor = 3;
 

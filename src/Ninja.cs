@@ -616,7 +616,7 @@ namespace MelnoVia
             // The sprite sheet is laid out as 128x128 cells: the column is the animation frame
             // (anm_cnt wrapped by ptn_cnt) and the row is the Ninja_stats value, so reordering the
             // enum changes which row is drawn.
-            bill.SetTextureCoord((uint)((uint)(anm_cnt) % ptn_cnt) * 128, (uint)stats * 128, 128, 128);
+            bill.SetTextureCoord(((uint)anm_cnt % ptn_cnt) * 128, (uint)stats * 128, 128, 128);
             bill.update_vertexbuffer();
             base.Update();
         }

@@ -90,7 +90,7 @@ namespace MelnoVia
                     // 31-pixel width.
                     num_spri[i].SetTextureCoord(32 * ptn, 0, 31, 32);
                     num_spri[i].SetScale(new Vector2(draw_scale, draw_scale));
-                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
+                    num_spri[i].pos = new Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
                     num_spri[i].SetColor(1.0f, 1.0f, 1.0f, alpha);
                     num_spri[i].update_vertexbuffer();
                     num_spri[i].Render(ref AppMain.screenMatrix);
@@ -107,7 +107,7 @@ namespace MelnoVia
                     UInt32 ptn = num % 10;
                     num_spri[i].SetTextureCoord(32 * ptn, 0, 31, 32);
                     num_spri[i].SetScale(new Vector2(draw_scale, draw_scale));
-                    num_spri[i].pos = new Sce.PlayStation.Core.Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
+                    num_spri[i].pos = new Vector2(init_pos.X - 25 * init_scale * i, init_pos.Y);
                     num_spri[i].SetColor(1.0f, 1.0f, 1.0f, alpha);
                     num_spri[i].update_vertexbuffer();
                     num_spri[i].Render(ref AppMain.screenMatrix);

@@ -305,12 +305,7 @@ namespace MelnoVia
         {
             this.Title_Root.Render();
 
-            Vector3 eye = new Vector3(0.0f, 10.0f, 10.0f);   //カメラの視点
-            Vector3 target = new Vector3(0.0f, 10.0f, 0.0f);   //カメラの注視点
-            Vector3 up = new Vector3(0.0f, 1.0f, 0.0f);     //数字の向きの、数字上
-            Title e_title;
-
-            e_title = (Title)this.Title_Root.GetActor("select_title");
+            Title e_title = (Title)this.Title_Root.GetActor("select_title");
             // Fades only after the start was chosen and the view has stopped. Change_scene runs
             // once the fade reports it is done.
             if (e_title.title_stats == Title.TITLE_STATS.INGAME_ && e_title.cam_act.Status == Actor.ActorStatus.Rest)
@@ -520,7 +515,7 @@ namespace MelnoVia
                 //animation 周りのロードを
                 if (i == 2)
                 {
-                    Vector2 as_pos = new Vector2( this.ingametex_pos[i].X, this.ingametex_pos[i].Y);
+                    Vector2 as_pos = this.ingametex_pos[i];
                     Animation_obj.ANM_PRAM boss_3_ani = this.ingameanm_data[i];
                     for ( int j = 0; j < 3; ++j)
                     {

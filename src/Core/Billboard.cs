@@ -122,8 +122,8 @@ namespace MelnoVia.Core
 		/// </summary>
 		public void SetTextureCoord(uint cs_x , uint cs_y , uint w , uint h)
 		{
-			width = (float)w;
-			height = (float)h;
+			width = w;
+			height = h;
 			
 			texcoords[0] = (float)(cs_x)/texture.Width;
 			texcoords[1] = ((float)(cs_y+h)/texture.Height);

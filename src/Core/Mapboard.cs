@@ -150,22 +150,22 @@ namespace MelnoVia.Core
 		/// </summary>
 		public void SetTextureCoord(uint cs_x , uint cs_y , uint w , uint h)
 		{
-			width = (float)w;
-			height = (float)h;
+			width = w;
+			height = h;
 			
 			for(int i = 0 ; i< Map_cnt; i++)
 			{
-				texcoords[i*8] = (float)(cs_x)/(float)texture.Width;
-				texcoords[i*8+1] = ((float)(cs_y+h)/(float)texture.Height);
+				texcoords[i*8] = (float)(cs_x)/texture.Width;
+				texcoords[i*8+1] = ((float)(cs_y+h)/texture.Height);
 				
-				texcoords[i*8+2] = (float)(cs_x)/(float)texture.Width;
-				texcoords[i*8+3] =	(float)(cs_y)/(float)texture.Height;
+				texcoords[i*8+2] = (float)(cs_x)/texture.Width;
+				texcoords[i*8+3] =	(float)(cs_y)/texture.Height;
 				
-				texcoords[8*i+4] = (float)(cs_x+w)/(float)texture.Width;
-				texcoords[8*i+5] = (float)(cs_y+h)/(float)texture.Height;
+				texcoords[8*i+4] = (float)(cs_x+w)/texture.Width;
+				texcoords[8*i+5] = (float)(cs_y+h)/texture.Height;
 				
-				texcoords[8*i+6] = (float)(cs_x+w)/(float)texture.Width;
-				texcoords[8*i+7] = (float)(cs_y)/(float)texture.Height;
+				texcoords[8*i+6] = (float)(cs_x+w)/texture.Width;
+				texcoords[8*i+7] = (float)(cs_y)/texture.Height;
 			}
 			
 		}
