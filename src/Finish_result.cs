@@ -95,8 +95,7 @@ namespace MelnoVia
 					}
 				}
 			}
-			// The loop bound 10 equals SPRITE_LIST.MAX_SPRI.
-			for( int i= 0 ; i< 10 ;i++ )
+			for( int i= 0 ; i< (int)SPRITE_LIST.MAX_SPRI ;i++ )
 			{
 				if( Result_spri[ i ] != null )
 				{
@@ -179,7 +178,7 @@ namespace MelnoVia
 			};
 			
 			Result_tex	= new Texture2D[(int)TEX_LIST.MAX_TEX];
-			Result_spri	= new MelnoVia.Core.Sprite[ 10 ];
+			Result_spri	= new MelnoVia.Core.Sprite[ (int)SPRITE_LIST.MAX_SPRI ];
 			Dot_spri	= new MelnoVia.Core.Sprite[ 3 ];
 			Result_tex[(int)TEX_LIST.BG_TEX]		= new Texture2D("/Application/images/result/BG_COLOR2.png",false);
 			Result_tex[(int)TEX_LIST.BLACK_TEX]		= new Texture2D("/Application/images/ingame/black.png",false);
@@ -223,7 +222,7 @@ namespace MelnoVia
 				}
 			}
 			
-			for( int i = 0 ; i < 10 ; i ++)
+			for( int i = 0 ; i < (int)SPRITE_LIST.MAX_SPRI ; i ++)
 			{
 				Result_spri[i].pos = Draw_pos[i];
 				Now_scale[i] = Init_scale[i];
@@ -306,7 +305,7 @@ namespace MelnoVia
 				mdis_num.SetNum( (uint)(dubun * 100 ) );
 				sco_num.SetNum( result_data.score );
 				
-				for(int i = 0 ; i < 10 ; i++)
+				for(int i = 0 ; i < (int)SPRITE_LIST.MAX_SPRI ; i++)
 				{
 					if( Show_flag)
 					{
@@ -327,9 +326,9 @@ namespace MelnoVia
 						alp = 1;
 					}
 					alp = 1 - alp;
-					// Index 7 is the slide sprite. While shown it pulses by mirroring a growing
-					// counter between 0 and 1, instead of following its scale.
-					if( Show_flag && i == 7 )
+					// While shown, the slide sprite pulses by mirroring a growing counter between 0
+					// and 1, instead of following its scale.
+					if( Show_flag && i == (int)SPRITE_LIST.SLIDE_SPRI )
 					{
 						slide_alpha += 0.045f;
 						alp = FMath.Mirror( slide_alpha , 0.0f , 1.0f );
@@ -366,7 +365,7 @@ namespace MelnoVia
 		{
 			if( Game_status != 0)
 			{
-				for(int i = 0 ; i < 10 ; i++)
+				for(int i = 0 ; i < (int)SPRITE_LIST.MAX_SPRI ; i++)
 				{
 					Result_spri[i].Render( ref AppMain.screenMatrix );
 				}

@@ -71,92 +71,92 @@ namespace MelnoVia
 
             // The bottom band shares result_tex[1], so Term disposes that texture only once,
             // through the first loop.
-            this.result_spri[10] = new Sprite(AppMain.graphics, this.result_tex[1]);
-            this.is_draw[10] = false;
+            this.result_spri[(int)tex_list.Black_s2] = new Sprite(AppMain.graphics, this.result_tex[(int)tex_list.Black_s]);
+            this.is_draw[(int)tex_list.Black_s2] = false;
 
             //背景色
-            result_spri[0].pos = new Vector2(0.0f, 0.0f);
-            result_spri[0].SetCenter(0, 0);
+            result_spri[(int)tex_list.Gray_s].pos = new Vector2(0.0f, 0.0f);
+            result_spri[(int)tex_list.Gray_s].SetCenter(0, 0);
             // A 32x32 texel patch scaled 30x20 covers 960x640, which is enough for the 960x544
             // screen.
-            result_spri[0].SetScale(new Vector2(30.0f, 20.0f));
-            result_spri[0].SetTextureCoord(0, 0, 32, 32);
+            result_spri[(int)tex_list.Gray_s].SetScale(new Vector2(30.0f, 20.0f));
+            result_spri[(int)tex_list.Gray_s].SetTextureCoord(0, 0, 32, 32);
 
-            show_scale[0] = new Vector2(1.0f, 1.0f);
-            now_scale[0] = new Vector2(1.0f, 1.0f);
+            show_scale[(int)tex_list.Gray_s] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Gray_s] = new Vector2(1.0f, 1.0f);
 
             //黒帯
-            result_spri[1].pos = new Vector2(0.0f, 0.0f);
-            result_spri[1].SetCenter(0, 0);
-            result_spri[1].SetScale(new Vector2(30.0f, 3.0f));
-            result_spri[1].SetTextureCoord(0, 0, 32, 32);
+            result_spri[(int)tex_list.Black_s].pos = new Vector2(0.0f, 0.0f);
+            result_spri[(int)tex_list.Black_s].SetCenter(0, 0);
+            result_spri[(int)tex_list.Black_s].SetScale(new Vector2(30.0f, 3.0f));
+            result_spri[(int)tex_list.Black_s].SetTextureCoord(0, 0, 32, 32);
 
-            show_scale[1] = new Vector2(1.0f, 1.0f);
-            now_scale[1] = new Vector2(1.0f, 1.0f);
+            show_scale[(int)tex_list.Black_s] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Black_s] = new Vector2(1.0f, 1.0f);
 
             //黒帯2
-            result_spri[10].pos = new Vector2(0.0f, 544.0f);
+            result_spri[(int)tex_list.Black_s2].pos = new Vector2(0.0f, AppMain.rectScreen.Height);
             // Center (0,1) anchors the band by its bottom edge, so placing it at y 544 pins it to
             // the screen bottom.
-            result_spri[10].SetCenter(new Vector2(0.0f,1.0f));
-            result_spri[10].SetScale(new Vector2(30.0f, 3.0f));
-            result_spri[10].SetTextureCoord(0, 0, 32, 32);
+            result_spri[(int)tex_list.Black_s2].SetCenter(new Vector2(0.0f,1.0f));
+            result_spri[(int)tex_list.Black_s2].SetScale(new Vector2(30.0f, 3.0f));
+            result_spri[(int)tex_list.Black_s2].SetTextureCoord(0, 0, 32, 32);
 
-            show_scale[10] = new Vector2(1.0f, 1.0f);
-            now_scale[10] = new Vector2(1.0f, 1.0f);
+            show_scale[(int)tex_list.Black_s2] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Black_s2] = new Vector2(1.0f, 1.0f);
 
             //失敗表示
-            result_spri[5].pos = new Vector2(AppMain.rectScreen.Width * 0.5f, AppMain.rectScreen.Height * 0.5f - 90.0f);
-            result_spri[5].SetScale(new Vector2(1.3f, 1.3f));
-            result_spri[5].SetTextureCoord(0, 0, 357, 71);
+            result_spri[(int)tex_list.Failed_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f, AppMain.rectScreen.Height * 0.5f - 90.0f);
+            result_spri[(int)tex_list.Failed_s].SetScale(new Vector2(1.3f, 1.3f));
+            result_spri[(int)tex_list.Failed_s].SetTextureCoord(0, 0, 357, 71);
 
-            show_scale[5] = new Vector2(1.3f, 1.3f);
+            show_scale[(int)tex_list.Failed_s] = new Vector2(1.3f, 1.3f);
             // now_scale starts above show_scale so the banner shrinks into place the first frames
             // it is shown.
-            now_scale[5] = new Vector2(1.5f, 1.5f);
+            now_scale[(int)tex_list.Failed_s] = new Vector2(1.5f, 1.5f);
 
             //ボタン
-            result_spri[9].SetTextureCoord(0, 0, 154, 90);
-            result_spri[8].SetTextureCoord(0, 0, 154, 91);
+            result_spri[(int)tex_list.Retry_b].SetTextureCoord(0, 0, 154, 90);
+            result_spri[(int)tex_list.Exit_b].SetTextureCoord(0, 0, 154, 91);
 
             //クリア表示
-            result_spri[4].pos = new Vector2(AppMain.rectScreen.Width * 0.5f, AppMain.rectScreen.Height * 0.5f - 90.0f);
-            result_spri[4].SetScale(new Vector2(1.3f, 1.3f));
-            result_spri[4].SetTextureCoord(0, 0, 330, 69);
+            result_spri[(int)tex_list.Clear_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f, AppMain.rectScreen.Height * 0.5f - 90.0f);
+            result_spri[(int)tex_list.Clear_s].SetScale(new Vector2(1.3f, 1.3f));
+            result_spri[(int)tex_list.Clear_s].SetTextureCoord(0, 0, 330, 69);
 
-            show_scale[4] = new Vector2(1.3f, 1.3f);
-            now_scale[4] = new Vector2(1.5f, 1.5f);
+            show_scale[(int)tex_list.Clear_s] = new Vector2(1.3f, 1.3f);
+            now_scale[(int)tex_list.Clear_s] = new Vector2(1.5f, 1.5f);
 
             //時間表示
-            result_spri[2].pos = new Vector2(AppMain.rectScreen.Width * 0.5f - 360.0f, AppMain.rectScreen.Height * 0.5f + 40.0f);
-            result_spri[2].SetCenter(new Vector2(0.0f, 0.5f));
-            result_spri[2].SetTextureCoord(0, 0, 100, 42);
+            result_spri[(int)tex_list.Time_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f - 360.0f, AppMain.rectScreen.Height * 0.5f + 40.0f);
+            result_spri[(int)tex_list.Time_s].SetCenter(new Vector2(0.0f, 0.5f));
+            result_spri[(int)tex_list.Time_s].SetTextureCoord(0, 0, 100, 42);
 
-            show_scale[2] = new Vector2(1.0f, 1.0f);
-            now_scale[2] = new Vector2(1.2f, 1.2f);
+            show_scale[(int)tex_list.Time_s] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Time_s] = new Vector2(1.2f, 1.2f);
 
             //スコア表示
-            result_spri[3].pos = new Vector2(AppMain.rectScreen.Width * 0.5f - 360.0f, AppMain.rectScreen.Height * 0.5f + 110.0f);
-            result_spri[3].SetCenter(new Vector2(0.0f, 0.5f));
-            result_spri[3].SetTextureCoord(0, 0, 140, 41);
+            result_spri[(int)tex_list.Score_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f - 360.0f, AppMain.rectScreen.Height * 0.5f + 110.0f);
+            result_spri[(int)tex_list.Score_s].SetCenter(new Vector2(0.0f, 0.5f));
+            result_spri[(int)tex_list.Score_s].SetTextureCoord(0, 0, 140, 41);
 
-            show_scale[3] = new Vector2(1.0f, 1.0f);
-            now_scale[3] = new Vector2(1.2f, 1.2f);
+            show_scale[(int)tex_list.Score_s] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Score_s] = new Vector2(1.2f, 1.2f);
 
             //ランク表示
-            result_spri[7].pos = new Vector2(AppMain.rectScreen.Width * 0.5f + 300.0f, AppMain.rectScreen.Height * 0.5f - 20.0f);
-            result_spri[7].SetTextureCoord(0, 0, 214, 69);
-            result_spri[7].SetScale(new Vector2(0.5f,0.5f));
+            result_spri[(int)tex_list.Rank_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f + 300.0f, AppMain.rectScreen.Height * 0.5f - 20.0f);
+            result_spri[(int)tex_list.Rank_s].SetTextureCoord(0, 0, 214, 69);
+            result_spri[(int)tex_list.Rank_s].SetScale(new Vector2(0.5f,0.5f));
 
-            show_scale[7] = new Vector2(0.5f, 0.5f);
-            now_scale[7] = new Vector2(0.7f, 0.7f);
+            show_scale[(int)tex_list.Rank_s] = new Vector2(0.5f, 0.5f);
+            now_scale[(int)tex_list.Rank_s] = new Vector2(0.7f, 0.7f);
 
-            result_spri[6].pos = new Vector2(AppMain.rectScreen.Width * 0.5f + 300.0f, AppMain.rectScreen.Height * 0.5f + 70.0f);
-            result_spri[6].SetTextureCoord(0, 0, 128,128);
-            result_spri[6].SetScale(new Vector2(1.0f, 1.0f));
+            result_spri[(int)tex_list.Rankalpha_s].pos = new Vector2(AppMain.rectScreen.Width * 0.5f + 300.0f, AppMain.rectScreen.Height * 0.5f + 70.0f);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(0, 0, 128,128);
+            result_spri[(int)tex_list.Rankalpha_s].SetScale(new Vector2(1.0f, 1.0f));
 
-            show_scale[6] = new Vector2(1.0f, 1.0f);
-            now_scale[6] = new Vector2(1.2f, 1.2f);
+            show_scale[(int)tex_list.Rankalpha_s] = new Vector2(1.0f, 1.0f);
+            now_scale[(int)tex_list.Rankalpha_s] = new Vector2(1.2f, 1.2f);
 
             // Slide_spri uses a texture owned by AppMain; Term only calls term on the sprite and
             // never disposes that texture.
@@ -217,28 +217,28 @@ namespace MelnoVia
         public void SetRank(string rank)
         {
             if (rank == "S")
-            result_spri[6].SetTextureCoord(0, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(0, 0, 128, 128);
             else if (rank == "A")
-            result_spri[6].SetTextureCoord(128, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(128, 0, 128, 128);
             else if (rank == "B")
-            result_spri[6].SetTextureCoord(256, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(256, 0, 128, 128);
             else if (rank == "C")
-            result_spri[6].SetTextureCoord(384, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(384, 0, 128, 128);
             else if (rank == "D")
-            result_spri[6].SetTextureCoord(512, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(512, 0, 128, 128);
             else if (rank == "E")
-            result_spri[6].SetTextureCoord(640, 0, 128, 128);
+            result_spri[(int)tex_list.Rankalpha_s].SetTextureCoord(640, 0, 128, 128);
         }
         /// <summary>
         /// Lets callers fade their own time and score numbers in step with the labels.
         /// </summary>
         public float Get_Timealpha()
         {
-            return Alpha[2];
+            return Alpha[(int)tex_list.Time_s];
         }
         public float Get_Scorealpha()
         {
-            return Alpha[3];
+            return Alpha[(int)tex_list.Score_s];
         }
         /// <summary>
         /// The flags set here are never cleared, so once a layout is chosen its elements stay drawn
@@ -248,51 +248,51 @@ namespace MelnoVia
         {
             if (game_stats != 0)
             {
-                is_draw[10] = true;
+                is_draw[(int)tex_list.Black_s2] = true;
 
-                is_draw[0] = true;
-                is_draw[1] = true;
+                is_draw[(int)tex_list.Gray_s] = true;
+                is_draw[(int)tex_list.Black_s] = true;
               
                 // Button scales are set only the first time, because resetting now_scale every
                 // frame would restart the shrink and the buttons would never settle.
-                if (!is_draw[9] && !is_draw[8])
+                if (!is_draw[(int)tex_list.Retry_b] && !is_draw[(int)tex_list.Exit_b])
                 {
-                    is_draw[9] = true;
-                    is_draw[8] = true;
+                    is_draw[(int)tex_list.Retry_b] = true;
+                    is_draw[(int)tex_list.Exit_b] = true;
                     if (game_stats == 1)
                     {
-                        show_scale[9] = new Vector2(1.1f, 1.1f);
-                        show_scale[8] = new Vector2(1.1f, 1.1f);
-                        now_scale[9] = new Vector2(1.3f, 1.3f);
-                        now_scale[8] = new Vector2(1.3f, 1.3f);
+                        show_scale[(int)tex_list.Retry_b] = new Vector2(1.1f, 1.1f);
+                        show_scale[(int)tex_list.Exit_b] = new Vector2(1.1f, 1.1f);
+                        now_scale[(int)tex_list.Retry_b] = new Vector2(1.3f, 1.3f);
+                        now_scale[(int)tex_list.Exit_b] = new Vector2(1.3f, 1.3f);
                     }
                     else if (game_stats == 2)
                     {
-                        show_scale[9] = new Vector2(0.7f, 0.7f);
-                        show_scale[8] = new Vector2(0.7f, 0.7f);
-                        now_scale[9] = new Vector2(0.9f, 0.9f);
-                        now_scale[8] = new Vector2(0.9f, 0.9f);
+                        show_scale[(int)tex_list.Retry_b] = new Vector2(0.7f, 0.7f);
+                        show_scale[(int)tex_list.Exit_b] = new Vector2(0.7f, 0.7f);
+                        now_scale[(int)tex_list.Retry_b] = new Vector2(0.9f, 0.9f);
+                        now_scale[(int)tex_list.Exit_b] = new Vector2(0.9f, 0.9f);
                     }
                 }
 
                 if (game_stats == 1)
                 {
-                    is_draw[5] = true;
+                    is_draw[(int)tex_list.Failed_s] = true;
 
-                    result_spri[9].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+140.0f, AppMain.rectScreen.Height * 0.5f + 100.0f);
-                    result_spri[8].pos = new Vector2(AppMain.rectScreen.Width * 0.5f-140.0f, AppMain.rectScreen.Height * 0.5f + 100.0f);
+                    result_spri[(int)tex_list.Retry_b].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+140.0f, AppMain.rectScreen.Height * 0.5f + 100.0f);
+                    result_spri[(int)tex_list.Exit_b].pos = new Vector2(AppMain.rectScreen.Width * 0.5f-140.0f, AppMain.rectScreen.Height * 0.5f + 100.0f);
 
                 }
                 else if (game_stats == 2)
                 {
-                    is_draw[4] = true;
-                    is_draw[2] = true;
-                    is_draw[3] = true;
-                    is_draw[7] = true;
-                    is_draw[6] = true;
+                    is_draw[(int)tex_list.Clear_s] = true;
+                    is_draw[(int)tex_list.Time_s] = true;
+                    is_draw[(int)tex_list.Score_s] = true;
+                    is_draw[(int)tex_list.Rank_s] = true;
+                    is_draw[(int)tex_list.Rankalpha_s] = true;
 
-                    result_spri[9].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+300.0f, AppMain.rectScreen.Height * 0.5f + 220.0f);
-                    result_spri[8].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+120.0f, AppMain.rectScreen.Height * 0.5f + 220.0f);
+                    result_spri[(int)tex_list.Retry_b].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+300.0f, AppMain.rectScreen.Height * 0.5f + 220.0f);
+                    result_spri[(int)tex_list.Exit_b].pos = new Vector2(AppMain.rectScreen.Width * 0.5f+120.0f, AppMain.rectScreen.Height * 0.5f + 220.0f);
                 }
             }
 
@@ -319,7 +319,7 @@ namespace MelnoVia
 
                     // The background and both black bands stay opaque while hiding; only the
                     // foreground elements fade out, by 30% of the remainder per frame.
-                    if( i != 0 && i!=1 && i != 10){
+                    if( i != (int)tex_list.Gray_s && i!=(int)tex_list.Black_s && i != (int)tex_list.Black_s2){
                         if (FMath.Abs(0.0f - Alpha[i]) < 0.01f)
                             Alpha[i] = 0.0f;
                         else
@@ -335,7 +335,7 @@ namespace MelnoVia
                     // The background and bands keep the fixed scale set in the constructor. Other
                     // elements move 30% of the way to dest_scale each frame, e.g. 1.5 to 1.3 goes
                     // 1.44, 1.398 and so on.
-                    if (i != 0 && i != 1&&i!=10){
+                    if (i != (int)tex_list.Gray_s && i != (int)tex_list.Black_s&&i!=(int)tex_list.Black_s2){
                         Vector2 dif = new Vector2(dest_scale[i].X - now_scale[i].X, dest_scale[i].Y - now_scale[i].Y);
 
                         dif *= 0.3f;
@@ -346,7 +346,7 @@ namespace MelnoVia
 
                     result_spri[i].SetColor(1.0f, 1.0f, 1.0f, Alpha[i]);
 
-                    if (i == 8)
+                    if (i == (int)tex_list.Exit_b)
                     {
                         Slide_spri.SetScale(new Vector2(Alpha[i]*0.9f, Alpha[i]*0.9f));
 
@@ -378,8 +378,8 @@ namespace MelnoVia
                 if(is_draw[i])
                 result_spri[i].Render(ref AppMain.screenMatrix);
             }
-            if(is_draw[10])
-            result_spri[10].Render(ref AppMain.screenMatrix);
+            if(is_draw[(int)tex_list.Black_s2])
+            result_spri[(int)tex_list.Black_s2].Render(ref AppMain.screenMatrix);
            
             for (int i = 3; i < 10; i++)
             {

@@ -567,7 +567,7 @@ namespace MelnoVia
                         title_stats = TITLE_STATS.SELECT_;
                         // Slides the view 960 to the select screen. Menus and bosses move by the
                         // negative of cam_vec below.
-                        cam_act.SetDestPos(new Vector2(960.0f,0.0f));
+                        cam_act.SetDestPos(new Vector2(AppMain.rectScreen.Width,0.0f));
                         cam_act.Status = ActorStatus.Action;
                         this.select_player[1].Play();
                     }
@@ -596,7 +596,7 @@ namespace MelnoVia
                     else if (this.selected_num > 4) selected_num = 0;
 
                     //ボス名
-                    for (int i = 1; i < 5; ++i)
+                    for (int i = 1; i < IGMAX; ++i)
                     {
                         if (i == 2)
                         {
@@ -668,7 +668,7 @@ namespace MelnoVia
 
 
             //ボスはそれぞれの情報をもつので全てに移動情報を与える
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < IGMAX; ++i)
             {
                 if (i != 0)
                 {
