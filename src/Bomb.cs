@@ -365,10 +365,10 @@ namespace MelnoVia
 							effect_board[i].status = Effect_set.STATUS.ADD_ALPHA;
 
 							// Offset in [-1, 0.98] on each axis around the bomb.
-							Vector2 emm = new Vector2(random.Next(100) * 0.02f - 1.0f,
+							Vector2 offset = new Vector2(random.Next(100) * 0.02f - 1.0f,
 							                          random.Next(100) * 0.02f - 1.0f);
 							
-							effect_board[i].board.pos = new Vector3(m_Pos.X + emm.X, m_Pos.Y + emm.Y - 0.2f, 0.0f);
+							effect_board[i].board.pos = new Vector3(m_Pos.X + offset.X, m_Pos.Y + offset.Y - 0.2f, 0.0f);
 							effect_board[i].board.SetTextureCoord(128, 0, 64, 64);
 							// Random scale 1.4 to 2.4.
 							effect_board[i].scale =  random.Next(14, 25) * 0.1f;

@@ -35,7 +35,7 @@ namespace MelnoVia
 		private System.Random rand;
 		private Camera_3D cam_data;
 
-		float Create_invariable = 0;
+		float Create_column = 0;
 		float Create_width = 0;
 		float Create_height = 0;
 
@@ -78,7 +78,7 @@ namespace MelnoVia
 				Create_Map ();
 			}
 
-			Create_invariable = 0;
+			Create_column = 0;
 			Create_width = 0.05f;
 			Create_height = 1.0f;
 		}
@@ -126,7 +126,7 @@ namespace MelnoVia
 
 			Create_width += 0.002f;
 			Create_height += 0.001f;
-			Create_invariable = 0;
+			Create_column = 0;
 
 			int or_Min=0;
 			int or_Max=0;
@@ -157,14 +157,14 @@ namespace MelnoVia
 				
 			}
 
-			while (Create_invariable < 200) {
-				Create_invariable+=1.0f;
+			while (Create_column < 200) {
+				Create_column+=1.0f;
 
-				float or1= FMath.Cos (Create_invariable * Create_width) * Create_height;
+				float or1= FMath.Cos (Create_column * Create_width) * Create_height;
 				// Averages the cosine at this column and the next one to smooth the surface height
 				// around row 15.
-				float or2= FMath.Cos (((Create_invariable + 1) * Create_width)) * Create_height;
-				int wh = (int)Create_invariable;
+				float or2= FMath.Cos (((Create_column + 1) * Create_width)) * Create_height;
+				int wh = (int)Create_column;
 				int height = (int)(((or1 + or2) * 0.5f) + 15);
 
 				if (wh < or_Min || wh > or_Min + or_Max) {

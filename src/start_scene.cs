@@ -516,7 +516,7 @@ namespace MelnoVia
                 if (i == 2)
                 {
                     Vector2 as_pos = this.ingametex_pos[i];
-                    Animation_obj.ANM_PRAM boss_3_ani = this.ingameanm_data[i];
+                    Animation_obj.ANM_PRAM boss2_ani = this.ingameanm_data[i];
                     for ( int j = 0; j < 3; ++j)
                     {
                         string namae = this.ingamename_list[i] + "_" + j.ToString();
@@ -524,13 +524,13 @@ namespace MelnoVia
                         // local copy, so ingameanm_data is left as it is.
                         if (j < 2)
                         {
-                            boss_3_ani.start_y = j;
+                            boss2_ani.start_y = j;
                         }
                         else
                         {
-                            boss_3_ani.start_y = 1;
+                            boss2_ani.start_y = 1;
                         }
-                        this.title_screen.AddChild(new Animation_obj(namae, this.boss_tex[i], as_pos, ref boss_3_ani));
+                        this.title_screen.AddChild(new Animation_obj(namae, this.boss_tex[i], as_pos, ref boss2_ani));
                         // The three parts sit 50 apart horizontally.
                         as_pos.X += 50.0f;
                     }

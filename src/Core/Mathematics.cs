@@ -68,11 +68,11 @@ namespace MelnoVia.Core
 		/// <summary>
 		/// 角度をラジアンに変換
 		/// </summary>
-		/// <param name="rec">angle</param>
-		private static float radian(float rec)
+		/// <param name="deg">angle</param>
+		private static float radian(float deg)
 		{
 			// The factor is pi/180, so 90 degrees gives about 1.5708.
-			return(rec * 0.017453292f);
+			return(deg * 0.017453292f);
 		}
 
 		/// <summary>
