@@ -5,9 +5,9 @@ using Xunit;
 namespace MelnoVia.Tests
 {
 	/// <summary>
-	/// One test a job, each driving the game from AppMain.Initialize with pad lines.
+	/// Each test plays the game from AppMain.Initialize with pad lines, as a player does.
 	/// </summary>
-	public class JobTests
+	public class PlayTests
 	{
 		static uint[] Scores(int stage)
 		{
