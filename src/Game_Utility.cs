@@ -136,16 +136,7 @@ namespace MelnoVia
 
             if (System.IO.File.Exists("/Documents/stage_data.dat"))
             {
-                uint[] old_dat;
-
-                old_dat = new uint[4];
-                for (int i = 0; i < old_dat.Length; i++)
-                {
-                    old_dat[i] = 0;
-                }
-
-                FileStream Readfs = new FileStream("/Documents/stage_data.dat", FileMode.Open, FileAccess.Read);
-                BinaryReader br = new BinaryReader(Readfs);
+                uint[] old_dat = Readdata();
 
                 SAVE_DATA[] N_Save_data = new SAVE_DATA[25];
 
@@ -159,18 +150,11 @@ namespace MelnoVia
                 }
 
                 // Each old uint becomes the rank-1 score of stage i (index i*5). Only stages 0 to
-                // 3 carry over; stage 4, and any stage a short file lacks, keeps its defaults.
-                for (int i = 0; i < old_dat.Length && Readfs.Length - Readfs.Position >= 4; i++)
+                // 3 carry over; stage 4 keeps its defaults, and a stage a short file lacks gets 0.
+                for (int i = 0; i < old_dat.Length; i++)
                 {
-                    old_dat[i] = br.ReadUInt32();
-
                     N_Save_data[i * 5] = new SAVE_DATA((byte)i, 1, old_dat[i]);
                 }
-
-
-
-                br.Close();
-                Readfs.Close();
 
 
                 // Overwrites any existing new-format save, so old data wins when both files are
